@@ -1,0 +1,6 @@
+using System.Security.Cryptography;
+using System.Web;
+
+namespace obreLio
+{
+}
