@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -25,6 +26,38 @@ namespace ObreLio
         private string protocol;
 
         private int port;
+
+        /// <summary>
+        /// Parse the prinera:// link and ask the export server for the export's files.
+        /// An expired export leaves Names null; a fault or an unreachable server leaves every
+        /// field unset.
+        /// </summary>
+        public PrineraXmlRpcInfo(string url)
+        {
+            Dictionary<string, object> info  = null;
+            object                     names = null;
+
+            ParseUrl(url);
+
+            try
+            {
+                info = (Dictionary<string, object>)new XmlRpcClient(connectUrl).Execute("export.getInfo", userName, hash, exportId, aylookId);
+            }
+            catch (XmlRpcException)
+            {
+                return;
+            }
+
+            if (!info.TryGetValue("names", out names))
+            {
+                return;
+            }
+            Names        = Array.ConvertAll((object[])names, Convert.ToString);
+            Urls         = Array.ConvertAll((object[])info["urls"], Convert.ToString);
+            DownloadSize = Convert.ToDouble(info["download_size"]);
+            StreamType   = Convert.ToString(info["stream_type"]);
+            CameraId     = Convert.ToInt32(info["camera_id"]);
+        }
 
         /// <summary>
         /// Parse the URL and get the required fields.

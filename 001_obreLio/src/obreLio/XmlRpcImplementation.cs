@@ -1,6 +1,6 @@
 using System.Security.Cryptography;
 using System.Web;
 
-namespace obreLio
+namespace ObreLio
 {
 }

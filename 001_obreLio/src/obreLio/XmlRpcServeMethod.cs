@@ -1,3 +1,3 @@
-namespace obreLio
+namespace ObreLio
 {
 }

@@ -460,12 +460,12 @@ namespace ElvaTra
 			string currentFilePath;
 			if (prineraInfo.Names != null && fileNumber < prineraInfo.Names.Length)
 			{
-				currentFilePath = DestinationFolder + @"\" + prineraInfo.Names[fileNumber] + @".prinera";
+				currentFilePath = Path.Combine(DestinationFolder, prineraInfo.Names[fileNumber] + @".prinera");
 
 			}
 			else
 			{
-				currentFilePath = DestinationFolder + @"\Untitled" + fileNumber + @".prinera";
+				currentFilePath = Path.Combine(DestinationFolder, @"Untitled" + fileNumber + @".prinera");
 			}
 			return currentFilePath;
 		}
@@ -495,10 +495,10 @@ namespace ElvaTra
 
 				if (fs.Length > FooterLength)
 				{
-					footer = new byte[4];
+					footer = new byte[8];
 
 					fs.Position = fs.Length - FooterLength;
-					fs.Read(footer, 0, 4);
+					fs.Read(footer, 0, 8);
 					fs.Close();
 
 					if (Encoding.ASCII.GetString(footer) != "PRINERA ")

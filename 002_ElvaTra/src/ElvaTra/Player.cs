@@ -261,7 +261,7 @@ namespace ElvaTra
                 if (IsPrinera)
                 {
                     FileStream fs = File.Open(file, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
-                    byte[] footerId = new byte[4];
+                    byte[] footerId = new byte[8];
 
                     if (fs.Length < 1024)
                     {
@@ -270,7 +270,7 @@ namespace ElvaTra
                     }
 
                     fs.Position = fs.Length - FooterLength;
-                    fs.Read(footerId, 0, 4);
+                    fs.Read(footerId, 0, 8);
                   
                     string str = Encoding.ASCII.GetString(footerId);
                     
@@ -541,7 +541,7 @@ namespace ElvaTra
 
                 filesink = ElementFactory.Make("filesink", "output-file");
 
-                filesink["location"] = snapPath + "\\" + snapName;
+                filesink["location"] = Path.Combine(snapPath, snapName);
 
                 imgbin = (Gst.Bin)imgPipeline;
 
