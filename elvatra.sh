@@ -25,10 +25,7 @@ case "${1:-}" in
     test)
         build
         if [ -z "${DISPLAY:-}" ]; then
-            Xvfb :99 -screen 0 1280x1024x24 -nolisten tcp & xvfb=$!
-            trap 'kill $xvfb' EXIT
-            export DISPLAY=:99
-            sleep 1
+            exec xvfb-run -a -s "-screen 0 1280x1024x24" dotnet test Tests/ElvaTra.Tests.csproj --no-build
         fi
         dotnet test Tests/ElvaTra.Tests.csproj --no-build
         ;;
