@@ -15,7 +15,7 @@ build() {
         mono-complete xvfb xdg-utils libglib3.0-cil-dev libgio3.0-cil-dev \
         gstreamer1.0-tools gstreamer1.0-plugins-base gstreamer1.0-plugins-good \
         gstreamer1.0-libav gstreamer1.0-x libgstreamer1.0-dev \
-        libgstreamer-plugins-base1.0-dev libx11-dev make gcc pkg-config
+        libgstreamer-plugins-base1.0-dev libx11-dev make gcc pkg-config pcmanfm
     make -C stubs/gst-elements
     make -C stubs/user32
     dotnet build Tests/ElvaTra.Tests.csproj

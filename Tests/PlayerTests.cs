@@ -39,6 +39,21 @@ namespace ElvaTra.Tests
         }
 
         /// <summary>
+        /// A file GStreamer can't play is refused instead of retried for ever.
+        /// </summary>
+        [Fact]
+        public void UnplayableFileIsRefused()
+        {
+            string clip = Path.Combine(TestClips.NewFolder(), "bad.mkv");
+            File.WriteAllText(clip, "not a clip");
+
+            using (Player player = new Player(IntPtr.Zero))
+            {
+                Assert.False(player.OpenFile(clip));
+            }
+        }
+
+        /// <summary>
         /// A .prinera clip's date is the footer's seconds since 1970, shown from the first frame.
         /// </summary>
         [Fact]

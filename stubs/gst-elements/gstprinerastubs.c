@@ -88,10 +88,26 @@ gst_d3d_video_sink_class_init (GstD3DVideoSinkClass * klass)
           "Keep the last rendered sample", TRUE, G_PARAM_READWRITE));
 }
 
+/* Upstream gets no allocation answer, so the buffers that reach the sink pad are never
+ * ximagesink's shared-memory ones: a buffer kept past a stop can't free a segment of the
+ * next run. */
+static GstPadProbeReturn
+gst_d3d_video_sink_drop_allocation (GstPad * pad, GstPadProbeInfo * info, gpointer data)
+{
+  return GST_QUERY_TYPE (GST_PAD_PROBE_INFO_QUERY (info)) == GST_QUERY_ALLOCATION ?
+      GST_PAD_PROBE_DROP : GST_PAD_PROBE_OK;
+}
+
 static void
 gst_d3d_video_sink_init (GstD3DVideoSink * self)
 {
+  GstPad *sink;
+
   stub_wrap (self, "ximagesink", "sink");
+  sink = gst_element_get_static_pad (GST_ELEMENT (self), "sink");
+  gst_pad_add_probe (sink, GST_PAD_PROBE_TYPE_QUERY_DOWNSTREAM,
+      gst_d3d_video_sink_drop_allocation, NULL, NULL);
+  gst_object_unref (sink);
 }
 
 /* cryptfilesrc */

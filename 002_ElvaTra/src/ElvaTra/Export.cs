@@ -193,7 +193,7 @@ namespace ElvaTra
 
 					FileInfo info = new FileInfo(this.Destination);
 
-					Process.Start(info.DirectoryName, "/select, " + this.Destination);
+					Process.Start("xdg-open", info.DirectoryName);
 
 					this.Close();
 

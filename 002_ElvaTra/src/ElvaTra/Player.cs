@@ -362,6 +362,8 @@ namespace ElvaTra
                         getInformation = false;
                         Thread.Sleep(100);
                         PrineraLog.AddLog("Wrong video information: " + ex.Message);
+                        // A clip that gives no video information after two seconds of tries can't be played.
+                        if (tryGet >= 20) return false;
                     }
                 }
                 loopThread = new Thread(loop.Run);

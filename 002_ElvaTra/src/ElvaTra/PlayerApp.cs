@@ -89,9 +89,8 @@ namespace ElvaTra
             p = p.Substring(6, p.Length - 6);
 
             // rootPath is the parent of the executable's directory, e.g. "C:\App\bin" gives
-            // "C:\App". If the path holds no backslash, LastIndexOf returns -1 and Substring
-            // throws.
-            int n = p.LastIndexOf("\\", p.Length - 1);
+            // "C:\App", cut at the system's directory separator.
+            int n = p.LastIndexOf(Path.DirectorySeparatorChar, p.Length - 1);
             string rootPath = p.Substring(0, n);
 
             string gstPath = rootPath + "\\lib" + "\\gstreamer-0.10";
@@ -303,7 +302,7 @@ namespace ElvaTra
                     Properties.Settings.Default.FileNumber = fileNumber;
                     Properties.Settings.Default.Save();
 
-                    Process.Start(dir);
+                    Process.Start("xdg-open", dir);
                 }
                 catch (Exception excpt)
                 {
