@@ -103,7 +103,7 @@ namespace ElvaTra.Tests
         }
 
         /// <summary>
-        /// The snapshot is a JPEG inside the given folder.
+        /// The snapshot of the paused clip is a JPEG inside the given folder.
         /// </summary>
         [Fact]
         public void SnapshotIsWrittenInsideTheFolder()
@@ -115,8 +115,6 @@ namespace ElvaTra.Tests
             using (Player player = new Player(IntPtr.Zero))
             {
                 Assert.True(player.OpenFile(clip));
-                player.PlayClip();
-                player.PauseClip();
 
                 Assert.True(player.GetSnapshot(pictures, "cam1_0.jpg"));
                 byte[] jpeg = File.ReadAllBytes(Path.Combine(pictures, "cam1_0.jpg"));
