@@ -33,8 +33,10 @@ namespace ElvaTra.Tests
                 DownloadPipe missing = new DownloadPipe("http://127.0.0.1:" + port + "/files/7/none.prinera", target + ".2", "prinera");
                 missing.StartDownload();
                 Assert.True(TestClips.WaitFor(() => missing.DownloadState != DownloadStates.Downloading, 10));
+                // The source's own error stays, though the failing source also ends the stream.
+                System.Threading.Thread.Sleep(500);
                 Assert.Equal(DownloadStates.Error, missing.DownloadState);
-                Assert.False(string.IsNullOrEmpty(missing.PipeMessage));
+                Assert.Equal("Not Found", missing.PipeMessage);
                 missing.Dispose();
             }
             finally

@@ -90,8 +90,12 @@ namespace ElvaTra
         }
 
         //Invokes when a message is raised from the bus
+        //Only the first error counts: a failing source also ends the stream.
         bool DownloadBus(Bus bus, Message message)
         {
+            if (DownloadState != DownloadStates.Downloading)
+                return true;
+
             switch (message.Type)
             {
                 case MessageType.Error:
