@@ -9,14 +9,15 @@ namespace Gst {
 	public class Bus : GLib.Object {
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		delegate bool BusFuncNative(IntPtr bus, IntPtr message, IntPtr user_data);
-		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		delegate void DestroyNotify(IntPtr data);
 
 		[DllImport("libgstreamer-1.0-0.dll", CallingConvention = CallingConvention.Cdecl)]
-		static extern uint gst_bus_add_watch_full(IntPtr bus, int priority, BusFuncNative func, IntPtr user_data, DestroyNotify notify);
+		static extern uint gst_bus_add_watch_full(IntPtr bus, int priority, BusFuncNative func, IntPtr user_data, GLib.DestroyNotify notify);
 
 		static readonly BusFuncNative watchNative = WatchNative;
-		static readonly DestroyNotify freeHandle = FreeHandle;
+		/// <summary>
+		/// Frees the GCHandle that keeps a callback alive, when GStreamer drops it.
+		/// </summary>
+		internal static readonly GLib.DestroyNotify freeHandle = FreeHandle;
 
 		public Bus(IntPtr raw) : base(raw) {}
 

@@ -9,16 +9,13 @@ namespace Gst {
 	public class Pad : GLib.Object {
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		delegate PadProbeReturn PadProbeCallbackNative(IntPtr pad, IntPtr info, IntPtr user_data);
-		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		delegate void DestroyNotify(IntPtr data);
 
 		[DllImport("libgstreamer-1.0-0.dll", CallingConvention = CallingConvention.Cdecl)]
 		static extern IntPtr gst_pad_get_current_caps(IntPtr pad);
 		[DllImport("libgstreamer-1.0-0.dll", CallingConvention = CallingConvention.Cdecl)]
-		static extern ulong gst_pad_add_probe(IntPtr pad, PadProbeType mask, PadProbeCallbackNative callback, IntPtr user_data, DestroyNotify destroy_data);
+		static extern ulong gst_pad_add_probe(IntPtr pad, PadProbeType mask, PadProbeCallbackNative callback, IntPtr user_data, GLib.DestroyNotify destroy_data);
 
 		static readonly PadProbeCallbackNative probeNative = ProbeNative;
-		static readonly DestroyNotify freeHandle = FreeHandle;
 
 		public Pad(IntPtr raw) : base(raw) {}
 
@@ -36,16 +33,12 @@ namespace Gst {
 		/// Adds a probe; the callback is kept alive until GStreamer drops the probe.
 		/// </summary>
 		public ulong AddProbe(PadProbeType mask, PadProbeCallback callback) {
-			return gst_pad_add_probe(Handle, mask, probeNative, (IntPtr)GCHandle.Alloc(callback), freeHandle);
+			return gst_pad_add_probe(Handle, mask, probeNative, (IntPtr)GCHandle.Alloc(callback), Bus.freeHandle);
 		}
 
 		static PadProbeReturn ProbeNative(IntPtr pad, IntPtr info, IntPtr user_data) {
 			PadProbeCallback callback = (PadProbeCallback)((GCHandle)user_data).Target;
 			return callback((Pad)GLib.Object.GetObject(pad), new PadProbeInfo(info));
-		}
-
-		static void FreeHandle(IntPtr data) {
-			((GCHandle)data).Free();
 		}
 	}
 
