@@ -40,18 +40,56 @@ namespace ElvaTra.Tests
         }
 
         /// <summary>
-        /// A source that can't be read ends in Error with the pipe's message.
+        /// A clip with a sound track exports too: its audio pad has no frame rate.
         /// </summary>
         [Fact]
-        public void UnreadableSourceEndsInError()
+        public void ExportsAClipWithSound()
         {
             string folder = TestClips.NewFolder();
+            string clip = TestClips.Launch(Path.Combine(folder, "cam1.mkv"), "videotestsrc num-buffers=50 ! video/x-raw,width=320,height=240,framerate=25/1 ! avenc_mpeg4 ! matroskamux name=mux ! filesink location=\""
+                + Path.Combine(folder, "cam1.mkv") + "\" audiotestsrc num-buffers=86 ! audioconvert ! vorbisenc ! mux.");
+
+            using (TestClips.RunMainLoop())
+            {
+                AyxToAviConverter exporter = new AyxToAviConverter(clip, Path.Combine(folder, "cam1.avi"), 1500000, 240);
+                Assert.True(TestClips.WaitFor(() => exporter.CurrentConvState == ConverterState.Ready, 10));
+
+                Thread exportThread = new Thread(exporter.Converting);
+                exportThread.Start();
+                Assert.True(TestClips.WaitFor(() => exporter.CurrentConvState == ConverterState.Finished, 30));
+                exportThread.Join();
+            }
+        }
+
+        /// <summary>
+        /// A source that can't be read, a clip with no length (an MJPEG stream) and a full disk
+        /// each end in Error, with the pipe's message, and stay there.
+        /// </summary>
+        [Fact]
+        public void FailuresEndInError()
+        {
+            string folder = TestClips.NewFolder();
+            string clip = TestClips.MakeMkv(Path.Combine(folder, "cam1.mkv"), 2);
+            string stream = TestClips.Launch(Path.Combine(folder, "cam2.mpg"), "videotestsrc num-buffers=50 ! video/x-raw,width=320,height=240,framerate=25/1 ! jpegenc ! multipartmux ! filesink location=\""
+                + Path.Combine(folder, "cam2.mpg") + "\"");
 
             using (TestClips.RunMainLoop())
             {
                 AyxToAviConverter exporter = new AyxToAviConverter(Path.Combine(folder, "missing.mkv"), Path.Combine(folder, "out.avi"), 1500000, 240);
                 Assert.True(TestClips.WaitFor(() => exporter.CurrentConvState == ConverterState.Error, 10));
-                Assert.Contains("missing.mkv", exporter.PipeMessage);
+                Assert.Equal("Resource not found.", exporter.PipeMessage);
+
+                exporter = new AyxToAviConverter(stream, Path.Combine(folder, "cam2.avi"), 1500000, 240);
+                Assert.True(TestClips.WaitFor(() => exporter.CurrentConvState == ConverterState.Error, 10));
+
+                exporter = new AyxToAviConverter(clip, "/dev/full", 1500000, 240);
+                Assert.True(TestClips.WaitFor(() => exporter.CurrentConvState == ConverterState.Ready, 10));
+                Thread exportThread = new Thread(exporter.Converting);
+                exportThread.Start();
+                Assert.True(TestClips.WaitFor(() => exporter.CurrentConvState == ConverterState.Error, 30));
+                exportThread.Join();
+                Assert.Equal(ConverterState.Error, exporter.CurrentConvState);
+                Assert.Equal("No space left on the resource.", exporter.PipeMessage);
             }
         }
     }

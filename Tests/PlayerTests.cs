@@ -39,6 +39,26 @@ namespace ElvaTra.Tests
         }
 
         /// <summary>
+        /// A comment tag that is no date leaves the clip without one, and the clip plays on.
+        /// </summary>
+        [Fact]
+        public void CommentThatIsNoDateGivesNoDate()
+        {
+            string clip = TestClips.MakeMkv(Path.Combine(TestClips.NewFolder(), "cam1.mkv"), 1, "Camera1");
+            bool eos = false;
+
+            using (Player player = new Player(IntPtr.Zero))
+            {
+                player.OnEOS += delegate { eos = true; };
+
+                Assert.True(player.OpenFile(clip));
+                player.PlayClip();
+                Assert.True(TestClips.WaitFor(() => eos, 10));
+                Assert.Equal(0L, player.FromTimeStamp);
+            }
+        }
+
+        /// <summary>
         /// A file GStreamer can't play is refused instead of retried for ever.
         /// </summary>
         [Fact]

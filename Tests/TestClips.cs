@@ -21,8 +21,16 @@ namespace ElvaTra.Tests
         internal static string MakeMkv(string path, int seconds, string comment = null)
         {
             string tag = comment == null ? "" : "! taginject tags=comment=(string)" + comment + " ";
-            Process gst = Process.Start(new ProcessStartInfo("gst-launch-1.0", "-q videotestsrc num-buffers=" + (seconds * 25)
-                + " ! video/x-raw,width=320,height=240,framerate=25/1 " + tag + "! jpegenc ! matroskamux ! filesink location=\"" + path + "\"") { UseShellExecute = false });
+            return Launch(path, "videotestsrc num-buffers=" + (seconds * 25)
+                + " ! video/x-raw,width=320,height=240,framerate=25/1 " + tag + "! jpegenc ! matroskamux ! filesink location=\"" + path + "\"");
+        }
+
+        /// <summary>
+        /// Runs a gst-launch-1.0 pipeline that writes the file at path.
+        /// </summary>
+        internal static string Launch(string path, string pipeline)
+        {
+            Process gst = Process.Start(new ProcessStartInfo("gst-launch-1.0", "-q " + pipeline) { UseShellExecute = false });
             gst.WaitForExit();
             Assert.Equal(0, gst.ExitCode);
             return path;

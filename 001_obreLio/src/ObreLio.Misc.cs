@@ -653,7 +653,7 @@ internal partial class Module1
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe XmlRpcException* CopyAssignXmlRpcException(XmlRpcException* target, XmlRpcException* source)
     {
-        ConstructString((std.NativeBlock28*)target, (std.NativeBlock28*)source);
+        AssignString((std.NativeBlock28*)target, GetStringCStr((std.NativeBlock28*)source));
         return target;
     }
 
@@ -1112,7 +1112,7 @@ internal partial class Module1
 
     internal static unsafe std.NativeTree.iterator* PreIncrementIterator(std.NativeTree.iterator* iterator)
     {
-        PreDecrementConstIterator((std.NativeTree.const_iterator*)iterator);
+        PreIncrementConstIterator((std.NativeTree.const_iterator*)iterator);
         return iterator;
     }
 

@@ -92,6 +92,8 @@ namespace Gst {
 		[DllImport("libgstreamer-1.0-0.dll", CallingConvention = CallingConvention.Cdecl)]
 		static extern IntPtr gst_structure_get_value(IntPtr structure, string fieldname);
 		[DllImport("libgstreamer-1.0-0.dll", CallingConvention = CallingConvention.Cdecl)]
+		static extern bool gst_structure_has_field(IntPtr structure, string fieldname);
+		[DllImport("libgstreamer-1.0-0.dll", CallingConvention = CallingConvention.Cdecl)]
 		static extern IntPtr gst_fraction_get_type();
 		[DllImport("libgstreamer-1.0-0.dll", CallingConvention = CallingConvention.Cdecl)]
 		static extern int gst_value_get_fraction_numerator(IntPtr value);
@@ -109,6 +111,10 @@ namespace Gst {
 
 		public string Name {
 			get { return GLib.Marshaller.Utf8PtrToString(gst_structure_get_name(Handle)); }
+		}
+
+		public bool HasField(string field) {
+			return gst_structure_has_field(Handle, field);
 		}
 
 		/// <summary>

@@ -162,7 +162,7 @@ namespace ElvaTra
             }
 
             int fontSize = frameHeight / 20;
-            if (fontSize > 22)
+            if (fontSize > 20)
                 fontSize = 20;
             if (fontSize < 16)
                 fontSize = 16;
@@ -216,7 +216,7 @@ namespace ElvaTra
                         if (pad.Caps != null && pad.Caps.Size > 0)
                         {
                             Structure first = pad.Caps[0];
-                            Fraction frac = (Fraction)first.GetValue("framerate").Val;
+                            Fraction frac = first.HasField("framerate") ? (Fraction)first.GetValue("framerate").Val : new Fraction(0, 1);
                             first.Dispose();
                             if (frac.Numerator != 0)
                                 frameRate = 1000000000L * frac.Denominator / frac.Numerator;
@@ -242,7 +242,7 @@ namespace ElvaTra
             if (decoder.Link(videoRate))
             {
                 GetClipLength();
-                CurrentConvState = ConverterState.Ready;
+                CurrentConvState = clipLength > 0 ? ConverterState.Ready : ConverterState.Error;
             }
         }
         //Main method for converting
@@ -265,7 +265,8 @@ namespace ElvaTra
             Thread.Sleep(1000);
             convPipeline.SetState(Gst.State.Null);
 
-            CurrentConvState = ConverterState.Finished;
+            if (CurrentConvState != ConverterState.Error)
+                CurrentConvState = ConverterState.Finished;
         }
 
         //Invokes when a message is raised from the bus
@@ -279,8 +280,8 @@ namespace ElvaTra
                     message.ParseError(out err, out debug);
 
                     convPipeline.SetState(Gst.State.Null);
+                    PipeMessage = err.Message;
                     CurrentConvState = ConverterState.Error;
-                    PipeMessage = debug;
                     loop.Quit();
                     break;
                 case MessageType.Eos:
@@ -297,14 +298,17 @@ namespace ElvaTra
         }
 
         #region Gets the values
-        //Gets the duration of the video clip
+        //Gets the duration of the video clip; after two seconds of tries without one, the length stays at 0 or below
         private void GetClipLength()
         {
             Format format = Format.Time;
             clipLength = 0;
-            while (clipLength <= 0)
+            int tryGet = 0;
+            while (clipLength <= 0 && tryGet++ < 20)
             {
                 convPipeline.QueryDuration(format, out clipLength);
+                if (clipLength <= 0)
+                    Thread.Sleep(100);
             }
         }
         //Gets the time in nanoseconds since the begining of the video clip

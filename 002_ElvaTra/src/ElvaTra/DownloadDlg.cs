@@ -271,7 +271,7 @@ namespace ElvaTra
 			{
 				// Remaining bytes × elapsed seconds / bytes received since the last tick. For
 				// example, 100 MB left with 2 MB received in 1 s gives 50 s.
-				timeToEnd = (currentTotSize * timeLapse.Seconds) / sizediff;
+				timeToEnd = (long)(currentTotSize * timeLapse.TotalSeconds / sizediff);
 			}
 
 			lastSize = currenSize;
@@ -380,6 +380,7 @@ namespace ElvaTra
 					// or fetched again.
 					if (downloadPipe.nBuffers == 0)
 					{
+						currentSize += downloadPipe.DownloadedSize;
 						currentLink++;
 					}
 

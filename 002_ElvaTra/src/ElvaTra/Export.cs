@@ -147,13 +147,13 @@ namespace ElvaTra
 						// The time label is refreshed about every tenth progress increase, and
 						// only after progress passes 1%. If no new estimate arrived since the last
 						// refresh, the shown time is counted down by one second so the label keeps
-						// moving. That happens only while the seconds component is above zero.
+						// moving. That happens only while at least one second is left.
 						if (this.second >= 10 && this.exporter.Progress > 1f)
 						{
 
 							if (this.currentTimeConv == this.lastTimeConv)
 							{
-								if (this.currentTimeConv.Second > 0)
+								if (this.currentTimeConv.Ticks >= TimeSpan.TicksPerSecond)
 								{
 									this.currentTimeConv = this.currentTimeConv.AddSeconds(-1);
 								}
@@ -175,6 +175,8 @@ namespace ElvaTra
 					break;
 				case ConverterState.Error:
 
+					// The modal box below pumps messages, so the timer stops first.
+					this.exportTiker.Enabled = false;
 					this.exporter.StopConverting();
 					this.exportTheard.Abort();
 					// The partial AVI is removed before the error is shown.

@@ -156,7 +156,7 @@ namespace ElvaTra
         //Is automatically invoked after the constructor
         void DecoderPadAdded(object o, PadAddedArgs args)
         {
-            decoder.Link(textOverlay);
+            decoder.Link(ffdeinterlace != null ? ffdeinterlace : textOverlay);
         }
 
         //Invokes when a message is raised from the bus
@@ -176,7 +176,7 @@ namespace ElvaTra
                         iteration++;
                         if (tags["comment"] != null)
                         {
-                            fromTimestamp = long.Parse(tags["comment"].ToString());
+                            long.TryParse(tags["comment"].ToString(), out fromTimestamp);
                             iteration = 0;
                         }
                         if (iteration >= 2)
@@ -338,7 +338,6 @@ namespace ElvaTra
                         GLib.Value width = caps.GetValue("width");
                         GLib.Value height = caps.GetValue("height");
                         Fraction framerate = (Fraction)caps.GetValue("framerate").Val;
-                        caps.Dispose();
 
                         frameWidth = Convert.ToInt32(width.Val.ToString());
 
@@ -351,6 +350,7 @@ namespace ElvaTra
 
                         PrineraLog.AddLog("========================");
                         PrineraLog.AddLog(caps.Name);//from the pad 'sink' of the videosink element a caps with name video/x-raw is obtained 
+                        caps.Dispose();
                         PrineraLog.AddLog("Frame duration = " + frameDuration.ToString());
                         PrineraLog.AddLog("Clip Duration = " + clipDuration.ToString());
                         PrineraLog.AddLog("Frame Width = " + frameWidth.ToString());
@@ -366,8 +366,11 @@ namespace ElvaTra
                         if (tryGet >= 20) return false;
                     }
                 }
-                loopThread = new Thread(loop.Run);
-                loopThread.Start();
+                if (!loopThread.IsAlive)
+                {
+                    loopThread = new Thread(loop.Run);
+                    loopThread.Start();
+                }
                 return true;
             }
             return false;
@@ -379,6 +382,7 @@ namespace ElvaTra
             {
                 decoder.Unlink(textOverlay);
                 ffdeinterlace = ElementFactory.Make("avdeinterlace");
+                appBin.Add(ffdeinterlace);
                 decoder.Link(ffdeinterlace);
                 ffdeinterlace.Link(textOverlay);
             }
@@ -389,6 +393,7 @@ namespace ElvaTra
             if (ffdeinterlace != null)
             {
                 decoder.Unlink(ffdeinterlace);
+                appBin.Remove(ffdeinterlace);
                 decoder.Link(textOverlay);
                 ffdeinterlace.Dispose();
                 ffdeinterlace = null;
@@ -514,9 +519,12 @@ namespace ElvaTra
 
         Gst.PadProbeReturn SinkBufferProbeCallback(Pad pad, PadProbeInfo info)
         {
-            if (lasBuffer != null)
-                lasBuffer.Dispose();
-            lasBuffer = info.Buffer;
+            lock (this)
+            {
+                if (lasBuffer != null)
+                    lasBuffer.Dispose();
+                lasBuffer = info.Buffer;
+            }
 
             return Gst.PadProbeReturn.Ok;
         }
@@ -533,7 +541,10 @@ namespace ElvaTra
         {
             if (IsPlayingOrPaused() && lasBuffer != null)
             {
-                Gst.Buffer buf = lasBuffer;
+                Gst.Buffer buf;
+                //the snapshot keeps a reference of its own, as the streaming thread replaces lasBuffer
+                lock (this)
+                    buf = new Gst.Buffer(lasBuffer.Handle);
 
                 imgPipeline = new Pipeline();
 
@@ -560,10 +571,12 @@ namespace ElvaTra
 
                 bufferSrc.Emit("push-buffer", buf);
                 bufferSrc.Emit("end-of-stream");
+                buf.Dispose();
 
                 Thread.Sleep(500);
 
                 imgPipeline.SetState(State.Null);
+                imgPipeline.Dispose();
 
                 return true;
             }
@@ -724,16 +737,16 @@ namespace ElvaTra
                     
                     int keyIndex = 0;
                     byte[] buffer = new byte[1000];
-                    fileStream.Read(buffer, 0, 1000);
+                    int length = fileStream.Read(buffer, 0, 1000);
 
-                    for (int i = 0; i < 1000; ++i)
+                    for (int i = 0; i < length; ++i)
                     {
                         buffer[i] ^= (byte)("ayxvideo"[keyIndex]);
                         keyIndex = ((keyIndex + 1) % "ayxvideo".Length);
                     }
 
                     fileStream.Position = 0;
-                    fileStream.Write(buffer, 0, 1000);
+                    fileStream.Write(buffer, 0, length);
                     fileStream.Close();
                 }
             }

@@ -14,9 +14,9 @@ namespace GLib
 			}
 		}
 		
-		public string InvalidatedProperties{
+		public string[] InvalidatedProperties{
 			get{
-				return ((string)(Args [1]));
+				return ((string[])(Args [1]));
 			}
 		}
 	}
