@@ -46,8 +46,8 @@ namespace ElvaTra.Tests
         public void ExportsAClipWithSound()
         {
             string folder = TestClips.NewFolder();
-            string clip = TestClips.Launch(Path.Combine(folder, "cam1.mkv"), "videotestsrc num-buffers=50 ! video/x-raw,width=320,height=240,framerate=25/1 ! avenc_mpeg4 ! matroskamux name=mux ! filesink location=\""
-                + Path.Combine(folder, "cam1.mkv") + "\" audiotestsrc num-buffers=86 ! audioconvert ! vorbisenc ! mux.");
+            string clip = TestClips.Launch(Path.Combine(folder, "cam1.mkv"), "audiotestsrc num-buffers=86 ! audioconvert ! vorbisenc ! mux. "
+                + "videotestsrc num-buffers=50 ! video/x-raw,width=320,height=240,framerate=25/1 ! avenc_mpeg4 ! matroskamux name=mux");
 
             using (TestClips.RunMainLoop())
             {
@@ -70,8 +70,7 @@ namespace ElvaTra.Tests
         {
             string folder = TestClips.NewFolder();
             string clip = TestClips.MakeMkv(Path.Combine(folder, "cam1.mkv"), 2);
-            string stream = TestClips.Launch(Path.Combine(folder, "cam2.mpg"), "videotestsrc num-buffers=50 ! video/x-raw,width=320,height=240,framerate=25/1 ! jpegenc ! multipartmux ! filesink location=\""
-                + Path.Combine(folder, "cam2.mpg") + "\"");
+            string stream = TestClips.Launch(Path.Combine(folder, "cam2.mpg"), "videotestsrc num-buffers=50 ! video/x-raw,width=320,height=240,framerate=25/1 ! jpegenc ! multipartmux");
 
             using (TestClips.RunMainLoop())
             {

@@ -22,15 +22,15 @@ namespace ElvaTra.Tests
         {
             string tag = comment == null ? "" : "! taginject tags=comment=(string)" + comment + " ";
             return Launch(path, "videotestsrc num-buffers=" + (seconds * 25)
-                + " ! video/x-raw,width=320,height=240,framerate=25/1 " + tag + "! jpegenc ! matroskamux ! filesink location=\"" + path + "\"");
+                + " ! video/x-raw,width=320,height=240,framerate=25/1 " + tag + "! jpegenc ! matroskamux");
         }
 
         /// <summary>
-        /// Runs a gst-launch-1.0 pipeline that writes the file at path.
+        /// Runs a gst-launch-1.0 pipeline whose last element's output is written to the file at path.
         /// </summary>
         internal static string Launch(string path, string pipeline)
         {
-            Process gst = Process.Start(new ProcessStartInfo("gst-launch-1.0", "-q " + pipeline) { UseShellExecute = false });
+            Process gst = Process.Start(new ProcessStartInfo("gst-launch-1.0", "-q " + pipeline + " ! filesink location=\"" + path + "\"") { UseShellExecute = false });
             gst.WaitForExit();
             Assert.Equal(0, gst.ExitCode);
             return path;
