@@ -33,7 +33,7 @@ case "${1:-}" in
         shift
         # Mono's My Pictures, where snapshots go, may not exist yet.
         mkdir -p "$HOME/Pictures"
-        exec mono 002_ElvaTra/bin/Debug/net48/ElvaTra.exe "$@"
+        exec mono ElvaTra/bin/Debug/net48/ElvaTra.exe "$@"
         ;;
     server)
         shift
