@@ -25,7 +25,7 @@ namespace ElvaTra.Tests
                 Assert.InRange(player.ClipDuration, 19 * Player.OneSecond / 10, 21 * Player.OneSecond / 10);
                 Assert.Equal(320, player.FrameWidth);
                 Assert.Equal(240, player.FrameHeight);
-                Assert.Equal("00:00:02", player.GetClipLenght());
+                Assert.Equal("00:00:02", player.GetClipLength());
                 // The comment tag is read by the bus watch, served once the clip is open.
                 Assert.True(TestClips.WaitFor(() => player.FromTimeStamp == 1292410438000000000L, 5));
 
@@ -114,7 +114,7 @@ namespace ElvaTra.Tests
                 Assert.True(player.OpenFile(clip));
                 Assert.Equal(plain, File.ReadAllBytes(clip));
                 Assert.True(player.ClipDuration > 0);
-                Assert.False(player.IfEncrypted());
+                Assert.False(player.IsEncrypted());
 
                 player.StopClip();
                 player.EncryptDecrypt();

@@ -90,9 +90,9 @@ namespace ElvaTra
             convPipeline.Bus.AddWatch(ConverterBus);
 
             string extension = Path.GetExtension(source);
-            bool isAyx = (extension == ".prinera" || extension == ".PRINERA");
+            bool isPrinera = (extension == ".prinera" || extension == ".PRINERA");
 
-            fileSrc = ElementFactory.Make(isAyx ? "cryptfilesrc" : "filesrc", "filesrc");
+            fileSrc = ElementFactory.Make(isPrinera ? "cryptfilesrc" : "filesrc", "filesrc");
             if (fileSrc == null)
             {
                 CurrentConvState = ConverterState.Error;

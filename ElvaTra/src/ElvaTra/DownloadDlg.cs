@@ -251,9 +251,9 @@ namespace ElvaTra
 				leftTimes.RemoveAt(0);
 			}
 
-			long currenSize = downloadPipe.DownloadedSize + currentSize;
+			long downloadedSize = downloadPipe.DownloadedSize + currentSize;
 
-			long sizediff = currenSize - lastSize;
+			long sizediff = downloadedSize - lastSize;
 
 			long currentTotSize = totalSize;
 
@@ -261,9 +261,9 @@ namespace ElvaTra
 
 			TimeSpan timeLapse = DateTime.Now - this.lastTime;
 
-			if (currenSize < totalSize)
+			if (downloadedSize < totalSize)
 			{
-				currentTotSize -= currenSize;
+				currentTotSize -= downloadedSize;
 			}
 
 			// A tick with no new bytes adds no sample.
@@ -274,7 +274,7 @@ namespace ElvaTra
 				timeToEnd = (long)(currentTotSize * timeLapse.TotalSeconds / sizediff);
 			}
 
-			lastSize = currenSize;
+			lastSize = downloadedSize;
 			lastTime = DateTime.Now;
 
 			if (timeToEnd > 0)
@@ -284,7 +284,7 @@ namespace ElvaTra
 
 			if (leftTimes.Count > 0)
 			{
-				CutTimesPicks();
+				CutTimesPeaks();
 				leftTime = (long)Convert.ToInt64(leftTimes.Average());
 			}
 			else
@@ -298,7 +298,7 @@ namespace ElvaTra
 		/// that sum, so [10, 50, 12] becomes [10, 22, 12]. The list is changed in place from left
 		/// to right, so a capped value feeds the next comparison.
 		/// </summary>
-		private void CutTimesPicks()
+		private void CutTimesPeaks()
 		{
 			for (int i = 1; i < leftTimes.Count - 1; i++)
 			{

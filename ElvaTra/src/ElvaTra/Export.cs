@@ -35,12 +35,12 @@ namespace ElvaTra
 		private int second;
 		int frameHeight;
 		private AyxToAviConverter exporter;
-		private Thread exportTheard;
+		private Thread exportThread;
 		private IContainer components;
 		private ProgressBar progressExport;
 		private Button btnCancel;
 		private Label lblProgress;
-		private System.Windows.Forms.Timer exportTiker;
+		private System.Windows.Forms.Timer exportTimer;
 		private Label lblTime;
 		#endregion Fields 
 
@@ -107,10 +107,10 @@ namespace ElvaTra
 			this.Close();
 		}
 
-		private void ExportTikerTick(object sender, EventArgs e)
+		private void ExportTimerTick(object sender, EventArgs e)
 		{
 
-			// Polled by exportTiker. The conversion thread is started only when the converter
+			// Polled by exportTimer. The conversion thread is started only when the converter
 			// reports Ready, not when the dialog loads.
 			switch (this.exporter.CurrentConvState)
 			{
@@ -121,7 +121,7 @@ namespace ElvaTra
 					break;
 				case ConverterState.Ready:
 
-					this.exportTheard.Start();
+					this.exportThread.Start();
 
 					break;
 				case ConverterState.Converting:
@@ -176,9 +176,9 @@ namespace ElvaTra
 				case ConverterState.Error:
 
 					// The modal box below pumps messages, so the timer stops first.
-					this.exportTiker.Enabled = false;
+					this.exportTimer.Enabled = false;
 					this.exporter.StopConverting();
-					this.exportTheard.Abort();
+					this.exportThread.Abort();
 					// The partial AVI is removed before the error is shown.
 					File.Delete(this.Destination);
 
@@ -190,8 +190,8 @@ namespace ElvaTra
 				case ConverterState.Finished:
 
 					// Waits for the conversion thread to end before the file's folder is opened.
-					this.exportTheard.Join();
-					this.exportTiker.Enabled = false;
+					this.exportThread.Join();
+					this.exportTimer.Enabled = false;
 
 					FileInfo info = new FileInfo(this.Destination);
 
@@ -211,7 +211,7 @@ namespace ElvaTra
 			if(this.exporter != null && this.exporter.CurrentConvState == ConverterState.Converting)
 			{
 				this.exporter.StopConverting();
-				this.exportTheard.Abort();
+				this.exportThread.Abort();
 				File.Delete(this.Destination);
 			}
 			// Cleared on every close, including when the save dialog was cancelled.
@@ -223,25 +223,25 @@ namespace ElvaTra
 			// The Bitrate setting must parse as an unsigned integer, or Convert throws here.
 			long bitrate = (long)Convert.ToUInt64(AppUtils.GetSetting("Bitrate"));
 
-			SaveFileDialog ofdPrinera = new SaveFileDialog();
+			SaveFileDialog saveFileDlg = new SaveFileDialog();
 
 			string startDir = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 
-			ofdPrinera.Title = Strings.ExportAVI;
+			saveFileDlg.Title = Strings.ExportAVI;
 
-			ofdPrinera.Filter = @"*.avi file|*.avi";
-			ofdPrinera.InitialDirectory = startDir;
-			ofdPrinera.FileName = this.Destination;
+			saveFileDlg.Filter = @"*.avi file|*.avi";
+			saveFileDlg.InitialDirectory = startDir;
+			saveFileDlg.FileName = this.Destination;
 
-			if (ofdPrinera.ShowDialog() == DialogResult.OK)
+			if (saveFileDlg.ShowDialog() == DialogResult.OK)
 			{
-				this.Destination = ofdPrinera.FileName;
+				this.Destination = saveFileDlg.FileName;
 				this.lblProgress.Text = Strings.Initialization;
 
 				this.exporter = new AyxToAviConverter(source, this.Destination, bitrate, this.frameHeight);
-				this.exportTheard = new Thread(this.exporter.Converting);
+				this.exportThread = new Thread(this.exporter.Converting);
 				this.exporter.TagTimeStamp = timeStamp;
-				this.exportTiker.Enabled = true;
+				this.exportTimer.Enabled = true;
 				Export.isExporting = true;
 			}
 			else
@@ -258,7 +258,7 @@ namespace ElvaTra
 		private void EstimateTime()
 		{
 
-			int converted = 100 - (int)exporter.Progress;
+			int remaining = 100 - (int)exporter.Progress;
 
 			// A sample is taken only when progress moved at least one full point since the last
 			// sample.
@@ -282,7 +282,7 @@ namespace ElvaTra
 					percentTimeConv.Add(average);
 				}
 
-				double estTime = converted * average;
+				double estTime = remaining * average;
 
 				// A DateTime counted from its zero value is used to hold a duration.
 				this.currentTimeConv = new DateTime();
@@ -311,7 +311,7 @@ namespace ElvaTra
 			this.progressExport = new System.Windows.Forms.ProgressBar();
 			this.btnCancel = new System.Windows.Forms.Button();
 			this.lblProgress = new System.Windows.Forms.Label();
-			this.exportTiker = new System.Windows.Forms.Timer(this.components);
+			this.exportTimer = new System.Windows.Forms.Timer(this.components);
 			this.lblTime = new System.Windows.Forms.Label();
 			this.SuspendLayout();
 			// 
@@ -340,9 +340,9 @@ namespace ElvaTra
 			this.lblProgress.Size = new System.Drawing.Size(0, 13);
 			this.lblProgress.TabIndex = 3;
 			// 
-			// exportTiker
+			// exportTimer
 			// 
-			this.exportTiker.Tick += new System.EventHandler(this.ExportTikerTick);
+			this.exportTimer.Tick += new System.EventHandler(this.ExportTimerTick);
 			// 
 			// lblTime
 			// 

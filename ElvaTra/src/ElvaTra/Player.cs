@@ -85,10 +85,10 @@ namespace ElvaTra
         GLib.MainLoop loop;
 
         Element filesink;
-        Element imgEcnoder;
+        Element imgEncoder;
         Element imgPipeline;
         Element colorSpace;
-        VideoOverlayAdapter wadapter;
+        VideoOverlayAdapter overlayAdapter;
         Element bufferSrc;
         Bin imgbin;
 
@@ -99,17 +99,17 @@ namespace ElvaTra
         long clipDuration = 0;
         long frameDuration = 0;
         
-        Gst.Buffer lasBuffer;
+        Gst.Buffer lastBuffer;
 
         int frameWidth = 0;
         int frameHeight = 0;
 
-        static IntPtr hnd;
+        static IntPtr windowHandle;
         int iteration = 0;
         long lastPosition = 0;
 
         //'Constructor' of an object of Player class
-        public Player(IntPtr handler)
+        public Player(IntPtr handle)
         {
             PrineraLog.AddLog("Entered in player initializer");
             Gst.Application.Init();
@@ -144,8 +144,8 @@ namespace ElvaTra
             aux.AddProbe(Gst.PadProbeType.Buffer, SinkBufferProbeCallback);
             loop = new GLib.MainLoop();
             loopThread = new Thread(loop.Run);
-            wadapter = new VideoOverlayAdapter(videoSink.Handle);
-            hnd = handler;
+            overlayAdapter = new VideoOverlayAdapter(videoSink.Handle);
+            windowHandle = handle;
 
             appBin.Bus.AddWatch(BusCb);
             
@@ -254,9 +254,9 @@ namespace ElvaTra
                 catch (Exception e)
                 { System.Windows.Forms.MessageBox.Show(e.Message); }
                 
-                wadapter.WindowHandle = hnd;
+                overlayAdapter.WindowHandle = windowHandle;
                 //if we are playing a ayx clip we need to decrypt it for now
-                if (IfEncrypted())  EncryptDecrypt();
+                if (IsEncrypted())  EncryptDecrypt();
 
                 if (IsPrinera)
                 {
@@ -428,7 +428,7 @@ namespace ElvaTra
             if (filePath != null)
             {
                 videoSink["force-aspect-ratio"] = true;
-                wadapter.WindowHandle = hnd; 
+                overlayAdapter.WindowHandle = windowHandle; 
                 appBin.SetState(Gst.State.Playing);
             }
         }
@@ -447,7 +447,7 @@ namespace ElvaTra
             appBin.SetState(Gst.State.Null);
             videoSink["force-aspect-ratio"] = true;
             lastPosition = 0;
-            wadapter.WindowHandle = hnd;
+            overlayAdapter.WindowHandle = windowHandle;
             lastFwdPos = -1;
         }
       
@@ -479,7 +479,7 @@ namespace ElvaTra
         #region Seek the clip
         /* Changes de playing rate of the clip.
          */
-        public void PlayingSpeed(double fst, long pos)
+        public void PlayingSpeed(double rate, long pos)
         {
             /* Check if the pipeline is playing or on pause.
              */
@@ -488,10 +488,10 @@ namespace ElvaTra
             {
                 /* Set the new playing speed.
                  */
-                appBin.Seek(fst, Format.Time, SeekFlags.Flush | SeekFlags.KeyUnit, SeekType.Set, pos,
+                appBin.Seek(rate, Format.Time, SeekFlags.Flush | SeekFlags.KeyUnit, SeekType.Set, pos,
                     SeekType.None, -1 /*GST_CLOCK_TIME_NONE*/);
-                playRate = fst;
-                mRate = fst;
+                playRate = rate;
+                mRate = rate;
             }
         }
         /* Frame skeeping with parameter as the advance in nanos.
@@ -521,9 +521,9 @@ namespace ElvaTra
         {
             lock (this)
             {
-                if (lasBuffer != null)
-                    lasBuffer.Dispose();
-                lasBuffer = info.Buffer;
+                if (lastBuffer != null)
+                    lastBuffer.Dispose();
+                lastBuffer = info.Buffer;
             }
 
             return Gst.PadProbeReturn.Ok;
@@ -539,18 +539,18 @@ namespace ElvaTra
          */
         public bool GetSnapshot(string snapPath, string snapName)
         {
-            if (IsPlayingOrPaused() && lasBuffer != null)
+            if (IsPlayingOrPaused() && lastBuffer != null)
             {
                 Gst.Buffer buf;
-                //the snapshot keeps a reference of its own, as the streaming thread replaces lasBuffer
+                //the snapshot keeps a reference of its own, as the streaming thread replaces lastBuffer
                 lock (this)
-                    buf = new Gst.Buffer(lasBuffer.Handle);
+                    buf = new Gst.Buffer(lastBuffer.Handle);
 
                 imgPipeline = new Pipeline();
 
                 bufferSrc = ElementFactory.Make("appsrc", "readfrombuffer");
                 colorSpace = ElementFactory.Make("videoconvert", "colorspace");
-                imgEcnoder = ElementFactory.Make("jpegenc", "image-encoder");
+                imgEncoder = ElementFactory.Make("jpegenc", "image-encoder");
 
                 filesink = ElementFactory.Make("filesink", "output-file");
 
@@ -558,10 +558,10 @@ namespace ElvaTra
 
                 imgbin = (Gst.Bin)imgPipeline;
 
-                imgbin.Add(bufferSrc, colorSpace, imgEcnoder, filesink);
+                imgbin.Add(bufferSrc, colorSpace, imgEncoder, filesink);
                 bufferSrc.Link(colorSpace);
-                colorSpace.Link(imgEcnoder);
-                imgEcnoder.Link(filesink);
+                colorSpace.Link(imgEncoder);
+                imgEncoder.Link(filesink);
 
                 bufferSrc["caps"] = ((Pad)videoSink.Pads[0]).Caps;
                 bufferSrc["is-live"] = true;
@@ -675,7 +675,7 @@ namespace ElvaTra
         }
         /* Get current clip duration position as a string.
          */
-        public string GetClipLenght()
+        public string GetClipLength()
         {
             long position;
             /* Get the current position time.
@@ -687,7 +687,7 @@ namespace ElvaTra
             return dayTime.ToString("HH:mm:ss");
         }
 
-        public bool IfEncrypted()
+        public bool IsEncrypted()
         {
             string extension = Path.GetExtension(filePath);
             bool isAyx = (extension == ".ayx" || extension == ".AYX");

@@ -82,26 +82,26 @@ namespace ElvaTra
         {
             InitializeComponent();
 
-            string p = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string exeDirectory = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
             // CodeBase is a file URI, and GetDirectoryName turns it into "file:\C:\..."; dropping
             // the first six characters leaves the plain directory path. This holds only for a
             // local file path.
-            p = p.Substring(6, p.Length - 6);
+            exeDirectory = exeDirectory.Substring(6, exeDirectory.Length - 6);
 
             // rootPath is the parent of the executable's directory, e.g. "C:\App\bin" gives
             // "C:\App", cut at the system's directory separator.
-            int n = p.LastIndexOf(Path.DirectorySeparatorChar, p.Length - 1);
-            string rootPath = p.Substring(0, n);
+            int n = exeDirectory.LastIndexOf(Path.DirectorySeparatorChar, exeDirectory.Length - 1);
+            string rootPath = exeDirectory.Substring(0, n);
 
             string gstPath = rootPath + "\\lib" + "\\gstreamer-0.10";
             // These variables must be set before GStreamer initializes, which happens when
             // InitPlayer creates the Player in the Shown handler, after this constructor.
             Environment.SetEnvironmentVariable("GST_PLUGIN_PATH", gstPath);
 
-            string regstryPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\player-registry-1.bin";
-            Environment.SetEnvironmentVariable("GST_REGISTRY", regstryPath);
+            string registryPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\player-registry-1.bin";
+            Environment.SetEnvironmentVariable("GST_REGISTRY", registryPath);
 
-            PrineraLog.AddLog("path=" + p);
+            PrineraLog.AddLog("path=" + exeDirectory);
             PrineraLog.AddLog("libpath=" + gstPath);
 
             this.Text = AppUtils.GetSetting("PlayerName");
@@ -769,25 +769,25 @@ namespace ElvaTra
             {
                 if(this.SelectedFile.StartsWith("prinera://"))
                 {
-                    FolderBrowserDialog fileDlg = new FolderBrowserDialog();
+                    FolderBrowserDialog folderDlg = new FolderBrowserDialog();
                     // Cancelling the folder dialog abandons the link without opening anything.
-                    if(fileDlg.ShowDialog() == DialogResult.OK)
+                    if(folderDlg.ShowDialog() == DialogResult.OK)
                     {
                         PrineraLog.AddLog("OpenFileFromArgs 1");
-                        DownloadDlg downl = new DownloadDlg(SelectedFile);
-                        downl.DestinationFolder = fileDlg.SelectedPath;
+                        DownloadDlg downloadDlg = new DownloadDlg(SelectedFile);
+                        downloadDlg.DestinationFolder = folderDlg.SelectedPath;
                         PrineraLog.AddLog("OpenFileFromArgs 2");
 
-                        if (downl.BeginDownload())
+                        if (downloadDlg.BeginDownload())
                         {
                             PrineraLog.AddLog("OpenFileFromArgs 3");
-                            downl.ShowDialog();
+                            downloadDlg.ShowDialog();
                             PrineraLog.AddLog("OpenFileFromArgs 4");
                         }
 
                         // After exiting from the download dialog the file is ready to be read
-                        this.SelectedFile = downl.FileToOpen;
-                        downl.Dispose();
+                        this.SelectedFile = downloadDlg.FileToOpen;
+                        downloadDlg.Dispose();
                         OpenFileFromArgs();
                     }
                 }
@@ -951,7 +951,7 @@ namespace ElvaTra
 
             Text = AppUtils.GetSetting("PlayerName") + " - " + player.FileName;
 
-            this.clipDuration = player.GetClipLenght();
+            this.clipDuration = player.GetClipLength();
             this.clipTime.Text = "00:00:00 / " + clipDuration;
 
             // The timer drives the slider, time label and menu updates every 10 ms.

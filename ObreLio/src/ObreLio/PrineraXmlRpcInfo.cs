@@ -67,11 +67,11 @@ namespace ObreLio
             NameValueCollection nameValueCollection  = null;
             Uri                 uri                  = null;
             string              https                = null;
-            StringBuilder       connectUrlStringBulder = null;
+            StringBuilder       connectUrlStringBuilder = null;
 
 
             uri             = new Uri(url);
-            connectUrlStringBulder = new StringBuilder("");
+            connectUrlStringBuilder = new StringBuilder("");
 
             nameValueCollection =  HttpUtility.ParseQueryString(uri.Query);
 
@@ -102,7 +102,7 @@ namespace ObreLio
                 port = 80;
             }
             
-            connectUrl = connectUrlStringBulder.AppendFormat("{0}://{1}/perl/xml-rpc_server.php", protocol, uri.Authority).ToString();
+            connectUrl = connectUrlStringBuilder.AppendFormat("{0}://{1}/perl/xml-rpc_server.php", protocol, uri.Authority).ToString();
         }
 
         /// <summary>
