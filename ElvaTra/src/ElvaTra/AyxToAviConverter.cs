@@ -197,8 +197,7 @@ namespace ElvaTra
 
             convPipeline.SetState(Gst.State.Paused);
         }
-        //Is automatically invoked after the constructor
-        //When all the pads of decotebin element have been created
+        //Invoked when the decodebin element adds a pad
         //Links the pads of the decodebin element to videoRatio element
         void DecoderPadAdded(object o, PadAddedArgs args)
         {
@@ -219,7 +218,7 @@ namespace ElvaTra
                             Fraction frac = first.HasField("framerate") ? (Fraction)first.GetValue("framerate").Val : new Fraction(0, 1);
                             first.Dispose();
                             if (frac.Numerator != 0)
-                                frameRate = 1000000000L * frac.Denominator / frac.Numerator;
+                                frameRate = Player.OneSecond * frac.Denominator / frac.Numerator;
                         }
                         if (pad.Caps != null && pad.Caps.ToString().IndexOf("image/jpeg") >= 0)
                         {
@@ -301,12 +300,11 @@ namespace ElvaTra
         //Gets the duration of the video clip; after two seconds of tries without one, the length stays at 0 or below
         private void GetClipLength()
         {
-            Format format = Format.Time;
             clipLength = 0;
             int tryGet = 0;
             while (clipLength <= 0 && tryGet++ < 20)
             {
-                convPipeline.QueryDuration(format, out clipLength);
+                convPipeline.QueryDuration(Format.Time, out clipLength);
                 if (clipLength <= 0)
                     Thread.Sleep(100);
             }
@@ -314,15 +312,13 @@ namespace ElvaTra
         //Gets the time in nanoseconds since the begining of the video clip
         private void GetClipPosition()
         {
-            Format format = Format.Time;
-
-            convPipeline.QueryPosition(format, out currentPosition);
+            convPipeline.QueryPosition(Format.Time, out currentPosition);
         }
 
         DateTime CalcTimeStamp(long currentTime)
         {
             currentTime = currentTime + tagTimeStamp;
-            DateTime clipTime = new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(currentTime / 1000000000d);
+            DateTime clipTime = new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(currentTime / (double)Player.OneSecond);
             return clipTime.ToLocalTime();
         }
 

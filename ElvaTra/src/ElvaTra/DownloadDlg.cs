@@ -285,7 +285,7 @@ namespace ElvaTra
 			if (leftTimes.Count > 0)
 			{
 				CutTimesPeaks();
-				leftTime = (long)Convert.ToInt64(leftTimes.Average());
+				leftTime = Convert.ToInt64(leftTimes.Average());
 			}
 			else
 			{
@@ -317,13 +317,13 @@ namespace ElvaTra
 
 			// leftTime is in seconds. Hours use integer division, so 7200 shows 2. Values of 120
 			// seconds or less show "less than a minute".
-			if (leftTime > (double)6120){
+			if (leftTime > 6120){
 				return string.Format(Strings.Hours, leftTime / 3600);
-			}else if (leftTime < (double)6120 && leftTime > (double)3000){
+			}else if (leftTime < 6120 && leftTime > 3000){
 				return string.Format(Strings.Hour, 1);
-			}else if (leftTime < (double)3001 && leftTime > (double)120){
+			}else if (leftTime < 3001 && leftTime > 120){
 				return string.Format(Strings.Minutes, leftTime / 60);
-			}else if (leftTime < (double)121){
+			}else if (leftTime < 121){
 				return Strings.LessMinute;
 			}
 			else{
@@ -342,7 +342,7 @@ namespace ElvaTra
 					{
 						// currentSize holds the bytes of files already complete, so the percent
 						// covers the whole set and not just the current file.
-						percent = Convert.ToInt32(((double)((double)(downloadPipe.DownloadedSize + currentSize) / (double)totalSize) * 100));
+						percent = Convert.ToInt32((double)(downloadPipe.DownloadedSize + currentSize) / totalSize * 100);
 					}
 					lblDownloadedSize.Text = string.Format(Strings.DownloadedSize, (currentSize + downloadPipe.DownloadedSize) / OneMb, totalSize / OneMb, percent);
 					lblEta.Text = Strings.EstimatedTime + GetLeftTimeString();

@@ -116,8 +116,7 @@ namespace ElvaTra
 			{
 				case ConverterState.Initializing:
 
-					string str = Strings.Wait;
-					this.lblProgress.Text = str;
+					this.lblProgress.Text = Strings.Wait;
 					break;
 				case ConverterState.Ready:
 

@@ -140,8 +140,7 @@ namespace ElvaTra
             textOverlay.Link(colorspace);
             colorspace.Link(videoSink);
             //sets a probe on the sink pad of the videosink element
-            Pad aux = videoSink.GetStaticPad("sink");
-            aux.AddProbe(Gst.PadProbeType.Buffer, SinkBufferProbeCallback);
+            videoSink.GetStaticPad("sink").AddProbe(Gst.PadProbeType.Buffer, SinkBufferProbeCallback);
             loop = new GLib.MainLoop();
             loopThread = new Thread(loop.Run);
             overlayAdapter = new VideoOverlayAdapter(videoSink.Handle);
@@ -153,7 +152,7 @@ namespace ElvaTra
             filePath = String.Empty;
             disposed = false;
         }
-        //Is automatically invoked after the constructor
+        //Invoked when the decoder adds a pad
         void DecoderPadAdded(object o, PadAddedArgs args)
         {
             decoder.Link(ffdeinterlace != null ? ffdeinterlace : textOverlay);
@@ -201,7 +200,7 @@ namespace ElvaTra
         DateTime CalcTimeStamp(long currentTime)
         {
             currentTime = currentTime + fromTimestamp;
-            DateTime clipTime = new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(currentTime / 1000000000d);
+            DateTime clipTime = new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(currentTime / (double)OneSecond);
             return clipTime.ToLocalTime();
         }
 
@@ -263,7 +262,7 @@ namespace ElvaTra
                     FileStream fs = File.Open(file, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
                     byte[] footerId = new byte[8];
 
-                    if (fs.Length < 1024)
+                    if (fs.Length < FooterLength)
                     {
                         fs.Close();
                         return false;
@@ -272,16 +271,13 @@ namespace ElvaTra
                     fs.Position = fs.Length - FooterLength;
                     fs.Read(footerId, 0, 8);
                   
-                    string str = Encoding.ASCII.GetString(footerId);
-                    
-                    if (str == "PRINERA ")
+                    if (Encoding.ASCII.GetString(footerId) == "PRINERA ")
                     {
                         byte[] timestampData = new byte[10];
                         fs.Read(timestampData, 0, 10);
                         try
                         {
-                            string str_ts = Encoding.ASCII.GetString(timestampData);
-                            fromTimestamp = long.Parse(str_ts);
+                            fromTimestamp = long.Parse(Encoding.ASCII.GetString(timestampData));
                             fromTimestamp = fromTimestamp * OneSecond;
                         }
                         catch (Exception)
@@ -292,8 +288,7 @@ namespace ElvaTra
                         fs.ReadByte();
                         byte[] interlace_data = new byte[14];
                         fs.Read(interlace_data, 0, 14);
-                        string interlace_line = Encoding.ASCII.GetString(interlace_data);
-                        if (interlace_line == "ayinterlaced=1")
+                        if (Encoding.ASCII.GetString(interlace_data) == "ayinterlaced=1")
                         {
                             LinkFFdeinterlace();
                         }
@@ -313,7 +308,6 @@ namespace ElvaTra
                 Thread.Sleep(500);
 
                 Pad sinkPad = videoSink.GetStaticPad("sink");
-                Format fmt = Format.Time;
                 clipDuration = 0;
                 Thread.Sleep(1000);
                 bool getInformation = false;
@@ -322,7 +316,7 @@ namespace ElvaTra
                 {
                     try{
                         tryGet++;
-                        appBin.QueryDuration(fmt, out clipDuration);
+                        appBin.QueryDuration(Format.Time, out clipDuration);
                         
                         string auxDuration = clipDuration.ToString();
                         string auxTimestamp = (fromTimestamp / OneSecond).ToString();
@@ -472,7 +466,7 @@ namespace ElvaTra
             State stateReturned;
             State pendingState;
             appBin.GetState(out stateReturned, out pendingState, 1000);
-            return (bool)(stateReturned == State.Playing);
+            return stateReturned == State.Playing;
         }
         #endregion
 
@@ -589,8 +583,7 @@ namespace ElvaTra
         public bool GetTimeStamp(out string timestamp)
         {
             long current;
-            Format fmt = Format.Time;
-            if (appBin.QueryPosition(fmt, out current))
+            if (appBin.QueryPosition(Format.Time, out current))
             {
                 DateTime currTimestamp = CalcTimeStamp(current);
                 timestamp = currTimestamp.ToString("dd/MM/yyyy HH:mm:ss");
@@ -606,8 +599,7 @@ namespace ElvaTra
             */
             if (IsPlayingOrPaused())
             {
-                Format timeFormat = Format.Time;
-                if (appBin.QueryPosition(timeFormat, out position))
+                if (appBin.QueryPosition(Format.Time, out position))
                 {
                     lastPosition = position;
                     return true;
@@ -666,7 +658,7 @@ namespace ElvaTra
             if (IsPlayingOrPaused() && appBin.QueryPosition(Format.Time, out position))
             {
                 position /= OneSecond;
-                DateTime dayTime = new DateTime(1900, 1, 1, 0, 0, 0).AddSeconds((double)position);
+                DateTime dayTime = new DateTime(1900, 1, 1, 0, 0, 0).AddSeconds(position);
                 time = dayTime.ToString("HH:mm:ss");
                 return true;
             }
@@ -682,7 +674,7 @@ namespace ElvaTra
             */
             position = clipDuration;
             position /= OneSecond;
-            DateTime dayTime = new DateTime(1900, 1, 1, 0, 0, 0).AddSeconds((double)position);
+            DateTime dayTime = new DateTime(1900, 1, 1, 0, 0, 0).AddSeconds(position);
 
             return dayTime.ToString("HH:mm:ss");
         }

@@ -245,8 +245,7 @@ namespace ElvaTra
         /// </summary>
         private void PnlVideoDoubleClick(object sender, EventArgs e)
         {
-            string fileName = player.FileName;
-            if (fileName.Length == 0)
+            if (player.FileName.Length == 0)
             {
                 // Fullscreen is not offered until a file is loaded.
                 return;
@@ -262,8 +261,7 @@ namespace ElvaTra
         {
             this.ActiveControl = this.pnlVideo;
 
-            string fileName = player.FileName;
-            if (fileName.Length == 0)
+            if (player.FileName.Length == 0)
             {
                 return;
             }
@@ -358,16 +356,14 @@ namespace ElvaTra
         {
             this.ActiveControl = this.pnlVideo;
 
-            string fileName = player.FileName;
-            if (fileName == string.Empty)
+            if (player.FileName == string.Empty)
             {
                 // Without a loaded file the open dialog is shown first; if nothing is opened,
                 // PlayClip below does nothing.
                 OpenFile();
             }
 
-            string state = player.GetCurrentState();
-            if (state == GstreamerPlaying)
+            if (player.GetCurrentState() == GstreamerPlaying)
             {
                 this.PauseClip();
             }
@@ -698,8 +694,7 @@ namespace ElvaTra
 
             // With no file loaded nothing starts, so a cancelled open dialog leaves the player
             // idle.
-            string fileName = player.FileName;
-            if (fileName.Length != 0)
+            if (player.FileName.Length != 0)
             {
                 this.StartTimer();
                 player.PlayClip();
@@ -900,7 +895,7 @@ namespace ElvaTra
             int width = this.player.FrameWidth;
             // Height over width, e.g. 1080 / 1920 = 0.5625; used to scale the window and the
             // minimum sizes.
-            double frameProportion = (double)height / (double)width;
+            double frameProportion = (double)height / width;
 
             this.DividePosition = 1000000;
             // Grows the divisor in tenfold steps until the duration in slider steps fits an int,
