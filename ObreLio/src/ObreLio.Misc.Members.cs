@@ -42,7 +42,7 @@ internal partial class Module1
             case XmlRpcValue.Type.TypeBase64:
                 std.NativeByteVector* bytes = (std.NativeByteVector*)@new((uint)sizeof(std.NativeByteVector));
                 InitContainerBaseAux((std._Container_base_aux*)bytes);
-                if (ReserveBuffer(bytes, GetListSize((std.NativeByteVector*)source)))
+                if (ReserveBuffer(bytes, GetByteVectorSize((std.NativeByteVector*)source)))
                     *(sbyte**)((byte*)bytes + 16) = CopyCharRange(bytes, *(sbyte**)((byte*)source + 12), *(sbyte**)((byte*)source + 16), *(sbyte**)((byte*)bytes + 12));
                 *content = bytes;
                 break;
@@ -65,7 +65,7 @@ internal partial class Module1
 
     /// <summary>
     /// Values of different types are unequal. Strings and binary data compare their bytes, dates
-    /// through MemoryLayoutEquals, and lists and records element by element, keys included. Two
+    /// through TmEquals, and lists and records element by element, keys included. Two
     /// invalid values are equal.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
@@ -88,11 +88,11 @@ internal partial class Module1
                 return length == strlen(*(sbyte**)right)
                     && RangeEqualsChar(*(sbyte**)left, *(sbyte**)left + length, *(sbyte**)right, default(std.forward_iterator_tag), default(std._Range_checked_iterator_tag));
             case XmlRpcValue.Type.TypeDateTime:
-                return MemoryLayoutEquals(*(tm**)left, *(tm**)right);
+                return TmEquals(*(tm**)left, *(tm**)right);
             case XmlRpcValue.Type.TypeBase64:
                 byte* bytes = *(byte**)left;
                 byte* otherBytes = *(byte**)right;
-                return GetListSize((std.NativeByteVector*)bytes) == GetListSize((std.NativeByteVector*)otherBytes)
+                return GetByteVectorSize((std.NativeByteVector*)bytes) == GetByteVectorSize((std.NativeByteVector*)otherBytes)
                     && RangeEqualsChar(*(sbyte**)(bytes + 12), *(sbyte**)(bytes + 16), *(sbyte**)(otherBytes + 12), default(std.forward_iterator_tag), default(std._Range_checked_iterator_tag));
             case XmlRpcValue.Type.TypeArray:
                 return ValueArraysEqual(*(XmlRpcValue.ValueArray**)left, *(XmlRpcValue.ValueArray**)right);
@@ -103,13 +103,13 @@ internal partial class Module1
                     return false;
                 std.NativeTree.const_iterator position, end, otherPosition;
                 CreateBeginIterator(map, (std.NativeTree.iterator*)&position);
-                CreateListIterator(map, (std.NativeTree.iterator*)&end);
+                CreateEndIterator(map, (std.NativeTree.iterator*)&end);
                 CreateBeginIterator(otherMap, (std.NativeTree.iterator*)&otherPosition);
                 for (; ConstIteratorNotEquals(&position, &end); PreIncrementConstIterator(&position), PreIncrementConstIterator(&otherPosition))
                 {
                     std.NativePair* pair = DereferenceIterator(&position);
                     std.NativePair* otherPair = DereferenceIterator(&otherPosition);
-                    if (!StringEquals(GetValuePointer(pair), GetStringCStr(GetValuePointer(otherPair)))
+                    if (!StringEquals(GetPairKey(pair), GetStringCStr(GetPairKey(otherPair)))
                         || XmlRpcValuesDiffer((XmlRpcValue*)((byte*)pair + 32), (XmlRpcValue*)((byte*)otherPair + 32)))
                         return false;
                 }
@@ -149,7 +149,7 @@ internal partial class Module1
         }
         AssertType(value, XmlRpcValue.Type.TypeArray);
         if (GetArraySize(*array) < size)
-            ReserveValueArray(*array, size);
+            ResizeValueArray(*array, size);
     }
 
     #endregion
@@ -177,7 +177,7 @@ internal partial class Module1
         std.NodePointerAllocator* pointers = (std.NodePointerAllocator*)((byte*)tree + 16);
         ClearTree(tree);
         DestroyNodePointer(pointers, GetTreeRootRef(tree));
-        DestroyNodePointer(pointers, GetTreeHeadRef(tree));
+        DestroyNodePointer(pointers, GetTreeLeftmostRef(tree));
         DestroyNodePointer(pointers, GetTreeRightmostRef(tree));
         DeallocateNode((std.NodeAllocator*)((byte*)tree + 12), head, 1u);
         *(TreeNode**)((byte*)tree + 24) = null;
@@ -204,16 +204,16 @@ internal partial class Module1
     internal static unsafe TreeNode* CopyTreeNodes(std.NativeTree* tree, TreeNode* _Rootnode, TreeNode* _Wherenode)
     {
         TreeNode* head = *(TreeNode**)((byte*)tree + 24);
-        if (*GetNodeColorRef(_Rootnode) != 0)
+        if (*GetNodeIsNilRef(_Rootnode) != 0)
             return head;
         TreeNode* node = AllocateNodes((std.NodeAllocator*)((byte*)tree + 12), 1u);
         *GetNodeLeftRef(node) = head;
         *GetNodeParentRef(node) = _Wherenode;
         *GetNodeRightRef(node) = head;
-        ConstructString(GetNodeValue(node), GetNodeValue(_Rootnode));
+        ConstructString(GetNodeKey(node), GetNodeKey(_Rootnode));
         ConstructXmlRpcValue((XmlRpcValue*)((byte*)GetNodeValuePtr(node) + 32), (XmlRpcValue*)((byte*)GetNodeValuePtr(_Rootnode) + 32));
-        *GetNodeKeyPtr(node) = *GetNodeKeyPtr(_Rootnode);
-        *GetNodeColorRef(node) = 0;
+        *GetNodeColorRef(node) = *GetNodeColorRef(_Rootnode);
+        *GetNodeIsNilRef(node) = 0;
         *GetNodeLeftRef(node) = CopyTreeNodes(tree, *GetNodeLeftRef(_Rootnode), node);
         *GetNodeRightRef(node) = CopyTreeNodes(tree, *GetNodeRightRef(_Rootnode), node);
         return node;
@@ -231,8 +231,8 @@ internal partial class Module1
         ConstructNodePointer(pointers, GetNodeLeftRef(node), &none);
         ConstructNodePointer(pointers, GetNodeParentRef(node), &none);
         ConstructNodePointer(pointers, GetNodeRightRef(node), &none);
-        *GetNodeKeyPtr(node) = 1;
-        *GetNodeColorRef(node) = 0;
+        *GetNodeColorRef(node) = 1;
+        *GetNodeIsNilRef(node) = 0;
         return node;
     }
 
@@ -247,7 +247,7 @@ internal partial class Module1
     internal static unsafe void DestroyPair(std.NativePair* pair)
     {
         DestroyXmlRpcValue((XmlRpcValue*)((byte*)pair + 32));
-        DestroyString(GetValuePointer(pair));
+        DestroyString(GetPairKey(pair));
     }
 
     internal static unsafe void DestroyMapWrapperBase(std.MapWrapperBase* map)
@@ -285,24 +285,24 @@ internal partial class Module1
         sbyte** first = (sbyte**)((byte*)vector + 12);
         sbyte** last = (sbyte**)((byte*)vector + 16);
         sbyte** end = (sbyte**)((byte*)vector + 20);
-        std.NativeHandle* allocator = (std.NativeHandle*)((byte*)vector + 8);
-        uint size = GetListSize(vector);
-        uint capacity = GetBufferSize(vector);
+        std.CharAllocator* allocator = (std.CharAllocator*)((byte*)vector + 8);
+        uint size = GetByteVectorSize(vector);
+        uint capacity = GetByteVectorCapacity(vector);
         if (size < capacity)
         {
             *last = FillCharRangeCount(vector, *last, 1u, _Val);
             return;
         }
-        if (GetBufferCapacity(vector) - size < 1u)
+        if (GetByteVectorMaxSize(vector) - size < 1u)
             ThrowLengthError();
-        capacity = GetBufferCapacity(vector) - capacity / 2u < capacity ? 0u : capacity + capacity / 2u;
+        capacity = GetByteVectorMaxSize(vector) - capacity / 2u < capacity ? 0u : capacity + capacity / 2u;
         if (capacity < size + 1u)
             capacity = size + 1u;
         sbyte* block = AllocateChars(allocator, capacity);
         FillCharRangeCount(vector, MoveCharsUninitialized(vector, *first, *last, block), 1u, _Val);
         if (*first != null)
         {
-            FreeBufferRange(vector, *first, *last);
+            DestroyByteVectorRange(vector, *first, *last);
             DeallocateChars(allocator, *first, (uint)(*end - *first));
         }
         *end = block + capacity;
@@ -339,7 +339,7 @@ internal partial class Module1
         return (XmlRpcValue*)@new(_Count * ValueSize);
     }
 
-    internal static unsafe void FillXmlRpcValues(XmlRpcValue* _First, uint _Count, XmlRpcValue* _Val, std.NativeBuffer* _Al)
+    internal static unsafe void FillXmlRpcValues(XmlRpcValue* _First, uint _Count, XmlRpcValue* _Val, std.ValueAllocator* _Al)
     {
         for (; 0u < _Count; _Count--, _First = (XmlRpcValue*)((byte*)_First + ValueSize))
             ConstructXmlRpcValueAt(_Al, _First, _Val);
@@ -349,21 +349,21 @@ internal partial class Module1
     /// Copy-constructs each value from _First up to _Last into the slots from _Dest on, and returns
     /// the slot just past the last copy.
     /// </summary>
-    internal static unsafe XmlRpcValue* CopyXmlRpcValuesUninitialized(XmlRpcValue* _First, XmlRpcValue* _Last, XmlRpcValue* _Dest, std.NativeBuffer* _Al)
+    internal static unsafe XmlRpcValue* CopyXmlRpcValuesUninitialized(XmlRpcValue* _First, XmlRpcValue* _Last, XmlRpcValue* _Dest, std.ValueAllocator* _Al)
     {
         for (; _First != _Last; _First = (XmlRpcValue*)((byte*)_First + ValueSize), _Dest = (XmlRpcValue*)((byte*)_Dest + ValueSize))
             ConstructXmlRpcValueAt(_Al, _Dest, _First);
         return _Dest;
     }
 
-    internal static unsafe XmlRpcValue* CopyXmlRpcValuesInto(XmlRpcValue* _First, XmlRpcValue* _Last, XmlRpcValue* _Dest, std.NativeBuffer* _Al)
+    internal static unsafe XmlRpcValue* CopyXmlRpcValuesInto(XmlRpcValue* _First, XmlRpcValue* _Last, XmlRpcValue* _Dest, std.ValueAllocator* _Al)
     {
         return CopyXmlRpcValuesUninitialized(_First, _Last, _Dest, _Al);
     }
 
-    internal static unsafe void CopyXmlRpcRange(XmlRpcValue* _First, XmlRpcValue* _Last, std.NativeBuffer* _Al)
+    internal static unsafe void DestroyXmlRpcRange(XmlRpcValue* _First, XmlRpcValue* _Last, std.ValueAllocator* _Al)
     {
-        CopyXmlRpcRange(_First, _Last, _Al, GetValuePointerCategory(&_First, &_Last));
+        DestroyXmlRpcRange(_First, _Last, _Al, GetValuePointerCategory(&_First, &_Last));
     }
 
     #endregion
@@ -379,27 +379,27 @@ internal partial class Module1
 
     #region Character ranges
 
-    internal static unsafe sbyte* CopyByteRangeUninitialized(std.ByteVectorConstIterator _First, std.ByteVectorConstIterator _Last, sbyte* _Ptr, std.NativeHandle* _Al)
+    internal static unsafe sbyte* CopyByteRangeUninitialized(std.ByteVectorConstIterator _First, std.ByteVectorConstIterator _Last, sbyte* _Ptr, std.CharAllocator* _Al)
     {
         return CopyCharsToDestination(GetCheckedByteBase(&_First), GetCheckedByteBase(&_Last), _Ptr, _Al, GetRangeToPointerCategory(&_First, &_Ptr), default(std._Range_checked_iterator_tag));
     }
 
-    internal static unsafe sbyte* CopyCharsToUninitialized(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.NativeHandle* _Al)
+    internal static unsafe sbyte* CopyCharsToUninitialized(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.CharAllocator* _Al)
     {
         return CopyCharRangeChecked(_First, _Last, _Dest, _Al, GetCharPointerCategory(&_First, &_Dest), default(std._Range_checked_iterator_tag));
     }
 
-    internal static unsafe sbyte* TransferChars(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.NativeHandle* _Al)
+    internal static unsafe sbyte* TransferChars(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.CharAllocator* _Al)
     {
         return MoveCharRange(_First, _Last, _Dest, _Al, GetUndefinedMoveTag(&_Dest), default(std._Range_checked_iterator_tag));
     }
 
-    internal static unsafe void FillCharRange(sbyte* _First, sbyte* _Last, std.NativeHandle* _Al)
+    internal static unsafe void DestroyCharRange(sbyte* _First, sbyte* _Last, std.CharAllocator* _Al)
     {
-        FillCharRange(_First, _Last, _Al, GetCharPointerCategory(&_First, &_Last));
+        DestroyCharRange(_First, _Last, _Al, GetCharPointerCategory(&_First, &_Last));
     }
 
-    internal static unsafe void FillCharsUninitialized(sbyte* _First, uint _Count, sbyte* _Val, std.NativeHandle* _Al)
+    internal static unsafe void FillCharsUninitialized(sbyte* _First, uint _Count, sbyte* _Val, std.CharAllocator* _Al)
     {
         FillCharsScalar(_First, _Count, _Val, _Al, GetCharPointerCategory(&_First, &_First), default(std._Range_checked_iterator_tag));
     }

@@ -39,9 +39,9 @@ namespace std
     /// A std::string: 28 bytes.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 28)]
-    internal struct NativeBlock28 { }
+    internal struct NativeString { }
 
-    internal struct NativeBuffer { }
+    internal struct ValueAllocator { }
 
     /// <summary>
     /// Char allocator at offset 8, then the first, last and end pointers at 12, 16 and 20.
@@ -49,11 +49,11 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     internal struct NativeByteVector { }
 
-    internal struct NativeCell { }
+    internal struct NativeLocale { }
 
     internal struct NativeFileStream { }
 
-    internal struct NativeHandle { }
+    internal struct CharAllocator { }
 
     internal struct NativeInputStream { }
 
@@ -74,7 +74,7 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 48)]
     internal struct NativePair { }
 
-    internal struct NativeRecord { }
+    internal struct PairAllocator { }
 
     internal struct NativeStreamBuffer { }
 
@@ -84,7 +84,7 @@ namespace std
     internal struct NativeStructMap { }
 
     /// <summary>
-    /// Key compare at offset 8, node allocator at 12, node pointer allocator at 16, value
+    /// Key compare at offset 8, node allocator at 12, node pointer allocator at 16, pair
     /// allocator at 20, head node at 24 and node count at 28.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]

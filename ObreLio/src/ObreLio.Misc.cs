@@ -9,13 +9,13 @@ internal partial class Module1
     #region Native imports
 
     [DllImport("msvcp90.dll", EntryPoint = "??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* ConstructString(std.NativeBlock28* target, std.NativeBlock28* source);
+    public static extern unsafe std.NativeString* ConstructString(std.NativeString* target, std.NativeString* source);
 
     [DllImport("msvcp90.dll", EntryPoint = "??1?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void DestroyString(std.NativeBlock28* text);
+    public static extern unsafe void DestroyString(std.NativeString* text);
 
     [DllImport("msvcp90.dll", EntryPoint = "?c_str@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBEPBDXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* GetStringCStr(std.NativeBlock28* text);
+    public static extern unsafe sbyte* GetStringCStr(std.NativeString* text);
 
     [DllImport("msvcr90.dll", EntryPoint = "??2@YAPAXI@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
     public static extern unsafe void* @new(uint size);
@@ -33,10 +33,10 @@ internal partial class Module1
     public static extern unsafe void DestroyException(std.exception* error);
 
     [DllImport("msvcp90.dll", EntryPoint = "??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@PBD@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* ConstructString(std.NativeBlock28* target, sbyte* text);
+    public static extern unsafe std.NativeString* ConstructString(std.NativeString* target, sbyte* text);
 
     [DllImport("msvcp90.dll", EntryPoint = "??0locale@std@@QAE@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeCell* CopyCell(std.NativeCell* target, std.NativeCell* source);
+    public static extern unsafe std.NativeLocale* ConstructLocale(std.NativeLocale* target, std.NativeLocale* source);
 
     [DllImport("msvcr90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
     public static extern unsafe sbyte* _strdup(sbyte* text);
@@ -52,7 +52,7 @@ internal partial class Module1
 
     [DllImport("msvcp90.dll", EntryPoint = "??$?MDU?$char_traits@D@std@@V?$allocator@D@1@@std@@YA_NABV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@0@0@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
-    public static extern unsafe bool StringLess(std.NativeBlock28* left, std.NativeBlock28* right);
+    public static extern unsafe bool StringLess(std.NativeString* left, std.NativeString* right);
 
     [DllImport("msvcr90.dll", EntryPoint = "??0exception@std@@QAE@ABQBD@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
     public static extern unsafe std.exception* ConstructException(std.exception* target, sbyte** message);
@@ -99,25 +99,25 @@ internal partial class Module1
     public static extern unsafe void DestroyFileStream(std.NativeFileStream* stream);
 
     [DllImport("msvcp90.dll", EntryPoint = "??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* ConstructString(std.NativeBlock28* target);
+    public static extern unsafe std.NativeString* ConstructString(std.NativeString* target);
 
     [DllImport("msvcp90.dll", EntryPoint = "??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@PBDI@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* ConstructString(std.NativeBlock28* target, sbyte* text, uint length);
+    public static extern unsafe std.NativeString* ConstructString(std.NativeString* target, sbyte* text, uint length);
 
     [DllImport("msvcp90.dll", EntryPoint = "??Y?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAEAAV01@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* AppendString(std.NativeBlock28* target, std.NativeBlock28* text);
+    public static extern unsafe std.NativeString* AppendString(std.NativeString* target, std.NativeString* text);
 
     [DllImport("msvcp90.dll", EntryPoint = "??Y?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAEAAV01@PBD@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* AppendString(std.NativeBlock28* target, sbyte* text);
+    public static extern unsafe std.NativeString* AppendString(std.NativeString* target, sbyte* text);
 
     [DllImport("msvcp90.dll", EntryPoint = "??4?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAEAAV01@PBD@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* AssignString(std.NativeBlock28* target, sbyte* text);
+    public static extern unsafe std.NativeString* AssignString(std.NativeString* target, sbyte* text);
 
     [DllImport("msvcp90.dll", EntryPoint = "?length@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBEIXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe uint GetStringLength(std.NativeBlock28* text);
+    public static extern unsafe uint GetStringLength(std.NativeString* text);
 
     [DllImport("msvcp90.dll", EntryPoint = "?reserve@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAEXI@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void ReserveString(std.NativeBlock28* text, uint size);
+    public static extern unsafe void ReserveString(std.NativeString* text, uint size);
 
     [DllImport("msvcp90.dll", EntryPoint = "?setstate@?$basic_ios@DU?$char_traits@D@std@@@std@@QAEXH_N@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
     public static extern unsafe void SetStreamState(std.NativeIos* stream, int state, [MarshalAs(UnmanagedType.U1)] bool reraise);
@@ -147,16 +147,16 @@ internal partial class Module1
     public static extern unsafe std.NativeStringStream* ConstructStringStream(std.NativeStringStream* stream, int mode, int flags);
 
     [DllImport("msvcp90.dll", EntryPoint = "?str@?$basic_stringstream@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBE?AV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@2@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* GetStringStreamText(std.NativeStringStream* stream, std.NativeBlock28* result);
+    public static extern unsafe std.NativeString* GetStringStreamText(std.NativeStringStream* stream, std.NativeString* result);
 
     [DllImport("msvcp90.dll", EntryPoint = "??0?$allocator@D@std@@QAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeHandle* ConstructCharAllocator(std.NativeHandle* allocator);
+    public static extern unsafe std.CharAllocator* ConstructCharAllocator(std.CharAllocator* allocator);
 
     [DllImport("msvcp90.dll", EntryPoint = "?deallocate@?$allocator@D@std@@QAEXPADI@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe void DeallocateChars(std.NativeHandle* allocator, sbyte* memory, uint count);
+    public static extern unsafe void DeallocateChars(std.CharAllocator* allocator, sbyte* memory, uint count);
 
     [DllImport("msvcp90.dll", EntryPoint = "?allocate@?$allocator@D@std@@QAEPADI@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe sbyte* AllocateChars(std.NativeHandle* allocator, uint count);
+    public static extern unsafe sbyte* AllocateChars(std.CharAllocator* allocator, uint count);
 
     [DllImport("msvcp90.dll", EntryPoint = "?sputc@?$basic_streambuf@DU?$char_traits@D@std@@@std@@QAEHD@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
     public static extern unsafe int PutChar(std.NativeStreamBuffer* buffer, sbyte character);
@@ -180,7 +180,7 @@ internal partial class Module1
     public static extern unsafe void FinishOutput(std.NativeOutputStream* stream);
 
     [DllImport("msvcp90.dll", EntryPoint = "?max_size@?$allocator@D@std@@QBEIXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe uint GetCharAllocatorMaxSize(std.NativeHandle* allocator);
+    public static extern unsafe uint GetCharAllocatorMaxSize(std.CharAllocator* allocator);
 
     [DllImport("wininet.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall), SuppressUnmanagedCodeSecurity]
     public static extern unsafe int InternetQueryOptionA(void* hInternet, uint dwOption, void* lpBuffer, uint* lpdwBufferLength);
@@ -256,14 +256,14 @@ internal partial class Module1
     public static extern bool IsExceptionUncaught();
 
     [DllImport("msvcp90.dll", EntryPoint = "??$?HDU?$char_traits@D@std@@V?$allocator@D@1@@std@@YA?AV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@0@ABV10@PBD@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeBlock28* ConcatString(std.NativeBlock28* result, std.NativeBlock28* left, sbyte* right);
+    public static extern unsafe std.NativeString* ConcatString(std.NativeString* result, std.NativeString* left, sbyte* right);
 
     [DllImport("msvcp90.dll", EntryPoint = "??$?6DU?$char_traits@D@std@@V?$allocator@D@1@@std@@YAAAV?$basic_ostream@DU?$char_traits@D@std@@@0@AAV10@ABV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@0@@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern unsafe std.NativeOutputStream* WriteString(std.NativeOutputStream* stream, std.NativeBlock28* text);
+    public static extern unsafe std.NativeOutputStream* WriteString(std.NativeOutputStream* stream, std.NativeString* text);
 
     [DllImport("msvcp90.dll", EntryPoint = "??$?8DU?$char_traits@D@std@@V?$allocator@D@1@@std@@YA_NABV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@0@PBD@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
-    public static extern unsafe bool StringEquals(std.NativeBlock28* left, sbyte* right);
+    public static extern unsafe bool StringEquals(std.NativeString* left, sbyte* right);
 
     [DllImport("msvcr90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
     public static extern unsafe double strtod(sbyte* text, sbyte** end);
@@ -396,7 +396,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsXmlRpcValueNonZero(XmlRpcValue* value)
+    internal static unsafe bool IsXmlRpcValueValid(XmlRpcValue* value)
     {
         return *(XmlRpcValue.Type*)value != XmlRpcValue.Type.TypeInvalid;
     }
@@ -423,7 +423,7 @@ internal partial class Module1
                 // Null content is skipped for the container types; free and delete already accept
                 // null for the string and date cases.
                 if (content != null)
-                    DeleteListNode((std.NativeByteVector*)content, 1u);
+                    DeleteByteVector((std.NativeByteVector*)content, 1u);
                 break;
             case XmlRpcValue.Type.TypeArray:
                 if (content != null)
@@ -431,7 +431,7 @@ internal partial class Module1
                 break;
             case XmlRpcValue.Type.TypeStruct:
                 if (content != null)
-                    DeleteProcessMap((std.NativeStructMap*)content, 1u);
+                    DeleteStructMap((std.NativeStructMap*)content, 1u);
                 break;
         }
         *(XmlRpcValue.Type*)value = XmlRpcValue.Type.TypeInvalid;
@@ -441,9 +441,9 @@ internal partial class Module1
     /// <summary>
     /// Bit 0 of flags decides whether the storage itself is deleted after the destructor runs; with
     /// 0 only the contents are destroyed. When bit 0 is set, the returned pointer no longer refers
-    /// to live memory. DeleteValueArray and DeleteProcessMap follow the same rule.
+    /// to live memory. DeleteValueArray and DeleteStructMap follow the same rule.
     /// </summary>
-    internal static unsafe void* DeleteListNode(std.NativeByteVector* vector, uint flags)
+    internal static unsafe void* DeleteByteVector(std.NativeByteVector* vector, uint flags)
     {
         DestroyByteVector(vector);
         if ((flags & 1u) != 0u)
@@ -459,21 +459,21 @@ internal partial class Module1
         return array;
     }
 
-    internal static unsafe void* DeleteProcessMap(std.NativeStructMap* map, uint flags)
+    internal static unsafe void* DeleteStructMap(std.NativeStructMap* map, uint flags)
     {
-        DestroyProcessMap(map);
+        DestroyStructMap(map);
         if ((flags & 1u) != 0u)
             delete(map);
         return map;
     }
 
-    internal static unsafe void DestroyProcessMap(std.NativeStructMap* map)
+    internal static unsafe void DestroyStructMap(std.NativeStructMap* map)
     {
         DestroyTree((std.NativeTree*)map);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.NativeStructMap* CopyAssignProcessMap(std.NativeStructMap* target, std.NativeStructMap* source)
+    internal static unsafe std.NativeStructMap* CopyAssignStructMap(std.NativeStructMap* target, std.NativeStructMap* source)
     {
         AssignTree((std.NativeTree*)target, (std.NativeTree*)source);
         return target;
@@ -500,7 +500,7 @@ internal partial class Module1
         *(XmlRpcValue**)array = null;
         *(int*)((byte*)array + 8) = 0;
         *(int*)((byte*)array + 4) = 0;
-        ReserveValueArray(array, n);
+        ResizeValueArray(array, n);
         return array;
     }
 
@@ -510,8 +510,8 @@ internal partial class Module1
         *(XmlRpcValue**)array = null;
         *(int*)((byte*)array + 8) = 0;
         *(int*)((byte*)array + 4) = 0;
-        ReserveValueArray(array, *(int*)((byte*)other + 4));
-        // The slots come zeroed from ReserveValueArray, so each assignment starts from an empty
+        ResizeValueArray(array, *(int*)((byte*)other + 4));
+        // The slots come zeroed from ResizeValueArray, so each assignment starts from an empty
         // value with nothing to release. The loop runs to the new size, which equals the size of
         // other.
         for (int i = 0; i < *(int*)((byte*)array + 4); i++)
@@ -529,7 +529,7 @@ internal partial class Module1
     /// allocated slot count. Growth rounds up to a power of two: n = 5 gives 8 and n = 9 gives 16.
     /// When n equals the allocated count, the block is reallocated at the same size.
     /// </summary>
-    internal static unsafe void ReserveValueArray(XmlRpcValue.ValueArray* array, int n)
+    internal static unsafe void ResizeValueArray(XmlRpcValue.ValueArray* array, int n)
     {
         int allocated = *(int*)((byte*)array + 8);
         if (n >= allocated)
@@ -576,7 +576,7 @@ internal partial class Module1
 
     /// <summary>
     /// Only the first count elements are destroyed. The block is released with free because
-    /// ReserveValueArray obtained it from realloc.
+    /// ResizeValueArray obtained it from realloc.
     /// </summary>
     internal static unsafe void DestroyValueArray(XmlRpcValue.ValueArray* array)
     {
@@ -602,7 +602,7 @@ internal partial class Module1
     /// toupper.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool StrContainsWithCase(sbyte* bigstr, sbyte* smallstr, [MarshalAs(UnmanagedType.U1)] bool casesensitive)
+    internal static unsafe bool StrStartsWith(sbyte* bigstr, sbyte* smallstr, [MarshalAs(UnmanagedType.U1)] bool casesensitive)
     {
         sbyte* small = smallstr;
         sbyte* big = bigstr;
@@ -628,7 +628,7 @@ internal partial class Module1
     /// year. Weekday, day of year and the daylight flag are ignored.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool MemoryLayoutEquals(tm* t1, tm* t2)
+    internal static unsafe bool TmEquals(tm* t1, tm* t2)
     {
         int* left = (int*)t1;
         int* right = (int*)t2;
@@ -640,20 +640,20 @@ internal partial class Module1
     /// The exception's first member is its message string, so the object's address is also the
     /// string's address.
     /// </summary>
-    internal static unsafe std.NativeBlock28* GetExceptionMessage(XmlRpcException* exception)
+    internal static unsafe std.NativeString* GetExceptionMessage(XmlRpcException* exception)
     {
-        return (std.NativeBlock28*)exception;
+        return (std.NativeString*)exception;
     }
 
     internal static unsafe void DestroyXmlRpcException(XmlRpcException* exception)
     {
-        DestroyString((std.NativeBlock28*)exception);
+        DestroyString((std.NativeString*)exception);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe XmlRpcException* CopyAssignXmlRpcException(XmlRpcException* target, XmlRpcException* source)
     {
-        AssignString((std.NativeBlock28*)target, GetStringCStr((std.NativeBlock28*)source));
+        AssignString((std.NativeString*)target, GetStringCStr((std.NativeString*)source));
         return target;
     }
 
@@ -663,12 +663,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe sbyte* GetLogicErrorWhat(std.logic_error* error)
     {
-        return GetStringCStr((std.NativeBlock28*)((byte*)error + 12));
+        return GetStringCStr((std.NativeString*)((byte*)error + 12));
     }
 
     internal static unsafe sbyte* GetRuntimeErrorWhat(std.runtime_error* error)
     {
-        return GetStringCStr((std.NativeBlock28*)((byte*)error + 12));
+        return GetStringCStr((std.NativeString*)((byte*)error + 12));
     }
 
     internal static unsafe uint FormatMessage(uint dwFlags, void* lpSource, uint dwMessageId, uint dwLanguageId, sbyte* lpBuffer, uint nSize, sbyte** Arguments)
@@ -867,7 +867,7 @@ internal partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.NativeHandle* CopyCharAllocator(std.NativeHandle* allocator, std.NativeHandle* source)
+    internal static unsafe std.CharAllocator* CopyCharAllocator(std.CharAllocator* allocator, std.CharAllocator* source)
     {
         return allocator;
     }
@@ -929,23 +929,23 @@ internal partial class Module1
 
     #region Tree
 
-    internal static unsafe std.NativeBlock28* GetNodeValue(TreeNode* node)
+    internal static unsafe std.NativeString* GetNodeKey(TreeNode* node)
     {
-        return GetValuePointer(GetNodeValuePtr(node));
+        return GetPairKey(GetNodeValuePtr(node));
     }
 
     /// <summary>
     /// Iterator positioned at the head node, which marks the end.
     /// </summary>
-    internal static unsafe std.NativeTree.iterator* CreateListIterator(std.NativeTree* tree, std.NativeTree.iterator* result)
+    internal static unsafe std.NativeTree.iterator* CreateEndIterator(std.NativeTree* tree, std.NativeTree.iterator* result)
     {
-        InitListIterator(result, *(TreeNode**)((byte*)tree + 24), tree);
+        InitTreeIterator(result, *(TreeNode**)((byte*)tree + 24), tree);
         return result;
     }
 
-    internal static unsafe std.NativeTree.iterator* FindLowerBound(std.NativeTree* tree, std.NativeTree.iterator* result, std.NativeBlock28* _Keyval)
+    internal static unsafe std.NativeTree.iterator* FindLowerBound(std.NativeTree* tree, std.NativeTree.iterator* result, std.NativeString* _Keyval)
     {
-        InitListIterator(result, FindLowerBoundNode(tree, _Keyval), tree);
+        InitTreeIterator(result, FindLowerBoundNode(tree, _Keyval), tree);
         return result;
     }
 
@@ -953,7 +953,7 @@ internal partial class Module1
     /// The compare object is not consulted; keys are ordered by StringLess.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool CompareKeys(std.KeyCompare* compare, std.NativeBlock28* _Left, std.NativeBlock28* _Right)
+    internal static unsafe bool CompareKeys(std.KeyCompare* compare, std.NativeString* _Left, std.NativeString* _Right)
     {
         return StringLess(_Left, _Right);
     }
@@ -980,7 +980,7 @@ internal partial class Module1
         return *(TreeNode**)((byte*)iterator + 4);
     }
 
-    internal static unsafe sbyte* GetNodeColorRef(TreeNode* _Pnode)
+    internal static unsafe sbyte* GetNodeIsNilRef(TreeNode* _Pnode)
     {
         return (sbyte*)((byte*)_Pnode + 65);
     }
@@ -1000,7 +1000,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std.NativeTree.iterator* CreateBeginIterator(std.NativeTree* tree, std.NativeTree.iterator* result)
     {
-        InitListIterator(result, *GetTreeHeadRef(tree), tree);
+        InitTreeIterator(result, *GetTreeLeftmostRef(tree), tree);
         return result;
     }
 
@@ -1017,15 +1017,15 @@ internal partial class Module1
     /// less. The walk goes right past smaller keys and remembers each node it turns left from. With
     /// keys "a", "c", "e", the key "b" gives "c" and "f" gives the head.
     /// </summary>
-    internal static unsafe TreeNode* FindLowerBoundNode(std.NativeTree* tree, std.NativeBlock28* _Keyval)
+    internal static unsafe TreeNode* FindLowerBoundNode(std.NativeTree* tree, std.NativeString* _Keyval)
     {
         TreeNode* node = *GetTreeRootRef(tree);
         TreeNode* bound = *(TreeNode**)((byte*)tree + 24);
         // Every node walk stops where the byte at offset 65 is nonzero; InitTree sets that byte on
         // the head node.
-        while (*GetNodeColorRef(node) == 0)
+        while (*GetNodeIsNilRef(node) == 0)
         {
-            if (CompareKeys((std.KeyCompare*)((byte*)tree + 8), GetNodeValue(node), _Keyval))
+            if (CompareKeys((std.KeyCompare*)((byte*)tree + 8), GetNodeKey(node), _Keyval))
             {
                 node = *GetNodeRightRef(node);
             }
@@ -1046,12 +1046,12 @@ internal partial class Module1
         return GetNodeRightRef(*(TreeNode**)((byte*)tree + 24));
     }
 
-    internal static unsafe std.NativeBlock28* GetValuePointer(std.NativePair* _Val)
+    internal static unsafe std.NativeString* GetPairKey(std.NativePair* _Val)
     {
-        return (std.NativeBlock28*)_Val;
+        return (std.NativeString*)_Val;
     }
 
-    internal static unsafe std.NativeTree.iterator* InitListIterator(std.NativeTree.iterator* iterator, TreeNode* _Pnode, std.NativeTree* _Plist)
+    internal static unsafe std.NativeTree.iterator* InitTreeIterator(std.NativeTree.iterator* iterator, TreeNode* _Pnode, std.NativeTree* _Plist)
     {
         InitConstIterator((std.NativeTree.const_iterator*)iterator, _Pnode, _Plist);
         return iterator;
@@ -1094,19 +1094,19 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// PreIncrementConstIterator runs DecrementConstIterator, which moves to the successor.
-    /// PreDecrementConstIterator runs IncrementConstIterator, which moves to the predecessor.
+    /// PreIncrementConstIterator runs IncrementConstIterator, which moves to the successor.
+    /// PreDecrementConstIterator runs DecrementConstIterator, which moves to the predecessor.
     /// Change these pairings together.
     /// </summary>
     internal static unsafe std.NativeTree.const_iterator* PreIncrementConstIterator(std.NativeTree.const_iterator* iterator)
     {
-        DecrementConstIterator(iterator);
+        IncrementConstIterator(iterator);
         return iterator;
     }
 
     internal static unsafe std.NativeTree.const_iterator* PreDecrementConstIterator(std.NativeTree.const_iterator* iterator)
     {
-        IncrementConstIterator(iterator);
+        DecrementConstIterator(iterator);
         return iterator;
     }
 
@@ -1118,17 +1118,17 @@ internal partial class Module1
 
     internal static unsafe std.TreeIteratorBase* ResetIteratorBase(std.TreeIteratorBase* iterator)
     {
-        ResetIteratorBaseCopy((std.TreeIteratorRoot*)iterator);
+        ResetIteratorRoot((std.TreeIteratorRoot*)iterator);
         return iterator;
     }
 
-    internal static unsafe std.TreeIteratorRoot* ResetIteratorBaseCopy(std.TreeIteratorRoot* iterator)
+    internal static unsafe std.TreeIteratorRoot* ResetIteratorRoot(std.TreeIteratorRoot* iterator)
     {
         ResetIteratorBaseAux((std._Iterator_base_aux*)iterator);
         return iterator;
     }
 
-    internal static unsafe sbyte* GetNodeKeyPtr(TreeNode* _Pnode)
+    internal static unsafe sbyte* GetNodeColorRef(TreeNode* _Pnode)
     {
         return (sbyte*)((byte*)_Pnode + 64);
     }
@@ -1145,14 +1145,14 @@ internal partial class Module1
 
     internal static unsafe uint GetTreeMaxSize(std.NativeTree* tree)
     {
-        return GetMaxBlockCount((std.NativeRecord*)((byte*)tree + 20));
+        return GetPairAllocatorMaxSize((std.PairAllocator*)((byte*)tree + 20));
     }
 
     /// <summary>
     /// The head's left link holds the node reached by following left links from the root;
     /// CreateBeginIterator starts there.
     /// </summary>
-    internal static unsafe TreeNode** GetTreeHeadRef(std.NativeTree* tree)
+    internal static unsafe TreeNode** GetTreeLeftmostRef(std.NativeTree* tree)
     {
         return GetNodeLeftRef(*(TreeNode**)((byte*)tree + 24));
     }
@@ -1177,7 +1177,7 @@ internal partial class Module1
         *GetNodeRightRef(_Wherenode) = *GetNodeLeftRef(pivot);
         // The moved subtree's parent link is set only for a real node. The head's parent link
         // holds the root and must not be overwritten here.
-        if (*GetNodeColorRef(*GetNodeLeftRef(pivot)) == 0)
+        if (*GetNodeIsNilRef(*GetNodeLeftRef(pivot)) == 0)
             *GetNodeParentRef(*GetNodeLeftRef(pivot)) = _Wherenode;
         *GetNodeParentRef(pivot) = *GetNodeParentRef(_Wherenode);
 
@@ -1202,7 +1202,7 @@ internal partial class Module1
     {
         TreeNode* pivot = *GetNodeLeftRef(_Wherenode);
         *GetNodeLeftRef(_Wherenode) = *GetNodeRightRef(pivot);
-        if (*GetNodeColorRef(*GetNodeRightRef(pivot)) == 0)
+        if (*GetNodeIsNilRef(*GetNodeRightRef(pivot)) == 0)
             *GetNodeParentRef(*GetNodeRightRef(pivot)) = _Wherenode;
         *GetNodeParentRef(pivot) = *GetNodeParentRef(_Wherenode);
 
@@ -1219,44 +1219,8 @@ internal partial class Module1
 
     /// <summary>
     /// Moves to the in-order predecessor. With a left child, that is the left subtree's node found
-    /// by FindMinNode. Otherwise the iterator climbs past every ancestor it sits left of. From the
+    /// by FindMaxNode. Otherwise the iterator climbs past every ancestor it sits left of. From the
     /// head it moves to the head's right link. A tree with no nodes runs the invalid-parameter
-    /// handler.
-    /// </summary>
-    internal static unsafe void IncrementConstIterator(std.NativeTree.const_iterator* iterator)
-    {
-        if (!IteratorBaseAuxIsValid((std._Iterator_base_aux*)iterator))
-            _invalid_parameter_noinfo();
-
-        TreeNode** current = (TreeNode**)((byte*)iterator + 4);
-        if (*GetNodeColorRef(*current) != 0)
-        {
-            *current = *GetNodeRightRef(*current);
-            if (*GetNodeColorRef(*current) != 0)
-                _invalid_parameter_noinfo();
-        }
-        else if (*GetNodeColorRef(*GetNodeLeftRef(*current)) == 0)
-        {
-            *current = FindMinNode(*GetNodeLeftRef(*current));
-        }
-        else
-        {
-            TreeNode* parent = *GetNodeParentRef(*current);
-            while (*GetNodeColorRef(parent) == 0 && *current == *GetNodeLeftRef(parent))
-            {
-                *current = parent;
-                parent = *GetNodeParentRef(*current);
-            }
-            if (*GetNodeColorRef(*current) != 0)
-                _invalid_parameter_noinfo();
-            else
-                *current = parent;
-        }
-    }
-
-    /// <summary>
-    /// Moves to the in-order successor: the node FindMaxNode finds under the right child, or the
-    /// first ancestor reached from its left side. Called on the head, it runs the invalid-parameter
     /// handler.
     /// </summary>
     internal static unsafe void DecrementConstIterator(std.NativeTree.const_iterator* iterator)
@@ -1265,18 +1229,54 @@ internal partial class Module1
             _invalid_parameter_noinfo();
 
         TreeNode** current = (TreeNode**)((byte*)iterator + 4);
-        if (*GetNodeColorRef(*current) != 0)
+        if (*GetNodeIsNilRef(*current) != 0)
         {
-            _invalid_parameter_noinfo();
+            *current = *GetNodeRightRef(*current);
+            if (*GetNodeIsNilRef(*current) != 0)
+                _invalid_parameter_noinfo();
         }
-        else if (*GetNodeColorRef(*GetNodeRightRef(*current)) == 0)
+        else if (*GetNodeIsNilRef(*GetNodeLeftRef(*current)) == 0)
         {
-            *current = FindMaxNode(*GetNodeRightRef(*current));
+            *current = FindMaxNode(*GetNodeLeftRef(*current));
         }
         else
         {
             TreeNode* parent = *GetNodeParentRef(*current);
-            while (*GetNodeColorRef(parent) == 0 && *current == *GetNodeRightRef(parent))
+            while (*GetNodeIsNilRef(parent) == 0 && *current == *GetNodeLeftRef(parent))
+            {
+                *current = parent;
+                parent = *GetNodeParentRef(*current);
+            }
+            if (*GetNodeIsNilRef(*current) != 0)
+                _invalid_parameter_noinfo();
+            else
+                *current = parent;
+        }
+    }
+
+    /// <summary>
+    /// Moves to the in-order successor: the node FindMinNode finds under the right child, or the
+    /// first ancestor reached from its left side. Called on the head, it runs the invalid-parameter
+    /// handler.
+    /// </summary>
+    internal static unsafe void IncrementConstIterator(std.NativeTree.const_iterator* iterator)
+    {
+        if (!IteratorBaseAuxIsValid((std._Iterator_base_aux*)iterator))
+            _invalid_parameter_noinfo();
+
+        TreeNode** current = (TreeNode**)((byte*)iterator + 4);
+        if (*GetNodeIsNilRef(*current) != 0)
+        {
+            _invalid_parameter_noinfo();
+        }
+        else if (*GetNodeIsNilRef(*GetNodeRightRef(*current)) == 0)
+        {
+            *current = FindMinNode(*GetNodeRightRef(*current));
+        }
+        else
+        {
+            TreeNode* parent = *GetNodeParentRef(*current);
+            while (*GetNodeIsNilRef(parent) == 0 && *current == *GetNodeRightRef(parent))
             {
                 *current = parent;
                 parent = *GetNodeParentRef(*current);
@@ -1289,9 +1289,9 @@ internal partial class Module1
     /// Follows right links while they lead to real nodes, returning the node reached by going right
     /// as far as possible. CopyTree stores this in the head's right link.
     /// </summary>
-    internal static unsafe TreeNode* FindMinNode(TreeNode* _Pnode)
+    internal static unsafe TreeNode* FindMaxNode(TreeNode* _Pnode)
     {
-        while (*GetNodeColorRef(*GetNodeRightRef(_Pnode)) == 0)
+        while (*GetNodeIsNilRef(*GetNodeRightRef(_Pnode)) == 0)
             _Pnode = *GetNodeRightRef(_Pnode);
         return _Pnode;
     }
@@ -1300,9 +1300,9 @@ internal partial class Module1
     /// Follows left links while they lead to real nodes. CopyTree stores the result in the head's
     /// left link, where CreateBeginIterator starts.
     /// </summary>
-    internal static unsafe TreeNode* FindMaxNode(TreeNode* _Pnode)
+    internal static unsafe TreeNode* FindMinNode(TreeNode* _Pnode)
     {
-        while (*GetNodeColorRef(*GetNodeLeftRef(_Pnode)) == 0)
+        while (*GetNodeIsNilRef(*GetNodeLeftRef(_Pnode)) == 0)
             _Pnode = *GetNodeLeftRef(_Pnode);
         return _Pnode;
     }
@@ -1311,7 +1311,7 @@ internal partial class Module1
     /// The zero test always holds, so the fixed count is always returned and the allocator is not
     /// consulted.
     /// </summary>
-    internal static unsafe uint GetMaxBlockCount(std.NativeRecord* allocator)
+    internal static unsafe uint GetPairAllocatorMaxSize(std.PairAllocator* allocator)
     {
         uint count = 89478485u;
         return 0u < count ? count : 1u;
@@ -1341,7 +1341,7 @@ internal partial class Module1
         return !ConstIteratorEquals(iterator, _Right);
     }
 
-    internal static unsafe void DestroyMapDestructor(std.MapWrapper* map)
+    internal static unsafe void DestroyMapWrapper(std.MapWrapper* map)
     {
         DestroyMapWrapperBase((std.MapWrapperBase*)map);
     }
@@ -1371,13 +1371,13 @@ internal partial class Module1
         DestroyTreeAllocatorBase((std.TreeAllocatorBase*)tree);
     }
 
-    internal static unsafe std.NativeRecord* CreateTreeIterator(std.NativeTree* tree, std.NativeRecord* result)
+    internal static unsafe std.PairAllocator* GetTreeAllocator(std.NativeTree* tree, std.PairAllocator* result)
     {
-        CopyRecord(result, (std.NativeRecord*)((byte*)tree + 20));
+        CopyPairAllocator(result, (std.PairAllocator*)((byte*)tree + 20));
         return result;
     }
 
-    internal static unsafe std.KeyCompare* CreateTreeRange(std.NativeTree* tree, std.KeyCompare* result)
+    internal static unsafe std.KeyCompare* GetTreeKeyCompare(std.NativeTree* tree, std.KeyCompare* result)
     {
         return result;
     }
@@ -1392,14 +1392,14 @@ internal partial class Module1
         TreeNode* head = *(TreeNode**)((byte*)tree + 24);
         *GetTreeRootRef(tree) = CopyTreeNodes(tree, *GetTreeRootRef(_Right), head);
         *(int*)((byte*)tree + 28) = (int)GetTreeSize(_Right);
-        if (*GetNodeColorRef(*GetTreeRootRef(tree)) == 0)
+        if (*GetNodeIsNilRef(*GetTreeRootRef(tree)) == 0)
         {
-            *GetTreeHeadRef(tree) = FindMaxNode(*GetTreeRootRef(tree));
-            *GetTreeRightmostRef(tree) = FindMinNode(*GetTreeRootRef(tree));
+            *GetTreeLeftmostRef(tree) = FindMinNode(*GetTreeRootRef(tree));
+            *GetTreeRightmostRef(tree) = FindMaxNode(*GetTreeRootRef(tree));
         }
         else
         {
-            *GetTreeHeadRef(tree) = head;
+            *GetTreeLeftmostRef(tree) = head;
             *GetTreeRightmostRef(tree) = head;
         }
     }
@@ -1412,20 +1412,20 @@ internal partial class Module1
     {
         TreeNode* head = BuyHeadNode(tree);
         *(TreeNode**)((byte*)tree + 24) = head;
-        *GetNodeColorRef(head) = 1;
+        *GetNodeIsNilRef(head) = 1;
         *GetTreeRootRef(tree) = head;
-        *GetTreeHeadRef(tree) = head;
+        *GetTreeLeftmostRef(tree) = head;
         *GetTreeRightmostRef(tree) = head;
         *(int*)((byte*)tree + 28) = 0;
     }
 
-    internal static unsafe std.NativeRecord* InitRecord(std.NativeRecord* allocator)
+    internal static unsafe std.PairAllocator* InitPairAllocator(std.PairAllocator* allocator)
     {
         return allocator;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.NativeRecord* CopyRecord(std.NativeRecord* allocator, std.NativeRecord* source)
+    internal static unsafe std.PairAllocator* CopyPairAllocator(std.PairAllocator* allocator, std.PairAllocator* source)
     {
         return allocator;
     }
@@ -1439,7 +1439,7 @@ internal partial class Module1
         ClearTreeNodes(tree, *GetTreeRootRef(tree));
         *GetTreeRootRef(tree) = head;
         *(int*)((byte*)tree + 28) = 0;
-        *GetTreeHeadRef(tree) = head;
+        *GetTreeLeftmostRef(tree) = head;
         *GetTreeRightmostRef(tree) = head;
     }
 
@@ -1451,7 +1451,7 @@ internal partial class Module1
     internal static unsafe void ClearTreeNodes(std.NativeTree* tree, TreeNode* _Rootnode)
     {
         std.NodeAllocator* allocator = (std.NodeAllocator*)((byte*)tree + 12);
-        for (TreeNode* node = _Rootnode; *GetNodeColorRef(node) == 0; _Rootnode = node)
+        for (TreeNode* node = _Rootnode; *GetNodeIsNilRef(node) == 0; _Rootnode = node)
         {
             ClearTreeNodes(tree, *GetNodeRightRef(node));
             node = *GetNodeLeftRef(node);
@@ -1462,10 +1462,10 @@ internal partial class Module1
 
     internal static unsafe void DestroyNode(std.NodeAllocator* allocator, TreeNode* _Ptr)
     {
-        DeleteNodeStorage(_Ptr);
+        DestroyNodeAt(_Ptr);
     }
 
-    internal static unsafe void DeleteNodeStorage(TreeNode* _Ptr)
+    internal static unsafe void DestroyNodeAt(TreeNode* _Ptr)
     {
         DeleteNodeRaw(_Ptr, 0u);
     }
@@ -1507,12 +1507,12 @@ internal partial class Module1
             *slot = *_Val;
     }
 
-    internal static unsafe std.NodeAllocator* InitNodeAllocator(std.NodeAllocator* allocator, std.NativeRecord* source)
+    internal static unsafe std.NodeAllocator* InitNodeAllocator(std.NodeAllocator* allocator, std.PairAllocator* source)
     {
         return allocator;
     }
 
-    internal static unsafe std.NodePointerAllocator* InitNodePointerAllocator(std.NodePointerAllocator* allocator, std.NativeRecord* source)
+    internal static unsafe std.NodePointerAllocator* InitNodePointerAllocator(std.NodePointerAllocator* allocator, std.PairAllocator* source)
     {
         return allocator;
     }
@@ -1523,33 +1523,33 @@ internal partial class Module1
 
     internal static unsafe std.ByteVectorIterator* CreateByteBeginIterator(std.NativeByteVector* vector, std.ByteVectorIterator* result)
     {
-        CreateStringRange(result, *(sbyte**)((byte*)vector + 12), (std._Container_base_aux*)vector);
+        InitByteVectorIterator(result, *(sbyte**)((byte*)vector + 12), (std._Container_base_aux*)vector);
         return result;
     }
 
     internal static unsafe std.ByteVectorIterator* CreateByteEndIterator(std.NativeByteVector* vector, std.ByteVectorIterator* result)
     {
-        CreateStringRange(result, *(sbyte**)((byte*)vector + 16), (std._Container_base_aux*)vector);
+        InitByteVectorIterator(result, *(sbyte**)((byte*)vector + 16), (std._Container_base_aux*)vector);
         return result;
     }
 
     internal static unsafe std.ByteVectorConstIterator* CreateByteBeginIterator(std.NativeByteVector* vector, std.ByteVectorConstIterator* result)
     {
-        InitStringIterator(result, *(sbyte**)((byte*)vector + 12), (std._Container_base_aux*)vector);
+        InitByteVectorConstIterator(result, *(sbyte**)((byte*)vector + 12), (std._Container_base_aux*)vector);
         return result;
     }
 
     internal static unsafe std.ByteVectorConstIterator* CreateByteEndIterator(std.NativeByteVector* vector, std.ByteVectorConstIterator* result)
     {
-        InitStringIterator(result, *(sbyte**)((byte*)vector + 16), (std._Container_base_aux*)vector);
+        InitByteVectorConstIterator(result, *(sbyte**)((byte*)vector + 16), (std._Container_base_aux*)vector);
         return result;
     }
 
     /// <summary>
-    /// Used byte count, last minus first. GetBufferSize instead gives the allocated count, end
+    /// Used byte count, last minus first. GetByteVectorCapacity instead gives the allocated count, end
     /// minus first, and 0 when there is no block.
     /// </summary>
-    internal static unsafe uint GetListSize(std.NativeByteVector* vector)
+    internal static unsafe uint GetByteVectorSize(std.NativeByteVector* vector)
     {
         return (uint)(*(sbyte**)((byte*)vector + 16) - *(sbyte**)((byte*)vector + 12));
     }
@@ -1557,9 +1557,9 @@ internal partial class Module1
     /// <summary>
     /// Positions 0 to size - 1 are accepted; anything else runs the invalid-parameter handler.
     /// </summary>
-    internal static unsafe sbyte* GetListCharAt(std.NativeByteVector* vector, uint _Pos)
+    internal static unsafe sbyte* GetByteVectorCharAt(std.NativeByteVector* vector, uint _Pos)
     {
-        if (_Pos >= GetListSize(vector))
+        if (_Pos >= GetByteVectorSize(vector))
             _invalid_parameter_noinfo();
         return *(sbyte**)((byte*)vector + 12) + _Pos;
     }
@@ -1581,13 +1581,13 @@ internal partial class Module1
         if (_Capacity == 0u)
             return false;
 
-        if (GetBufferCapacity(vector) < _Capacity)
+        if (GetByteVectorMaxSize(vector) < _Capacity)
         {
             ThrowLengthError();
         }
         else
         {
-            *first = AllocateChars((std.NativeHandle*)((byte*)vector + 8), _Capacity);
+            *first = AllocateChars((std.CharAllocator*)((byte*)vector + 8), _Capacity);
             *last = *first;
             *end = *first + _Capacity;
         }
@@ -1605,35 +1605,35 @@ internal partial class Module1
         sbyte** end = (sbyte**)((byte*)vector + 20);
         if (*first != null)
         {
-            FreeBufferRange(vector, *first, *last);
-            DeallocateChars((std.NativeHandle*)((byte*)vector + 8), *first, (uint)(*end - *first));
+            DestroyByteVectorRange(vector, *first, *last);
+            DeallocateChars((std.CharAllocator*)((byte*)vector + 8), *first, (uint)(*end - *first));
         }
         *first = null;
         *last = null;
         *end = null;
     }
 
-    internal static unsafe std.ByteVectorIterator* CreateStringRange(std.ByteVectorIterator* iterator, sbyte* _Ptr, std._Container_base_aux* _Pvector)
+    internal static unsafe std.ByteVectorIterator* InitByteVectorIterator(std.ByteVectorIterator* iterator, sbyte* _Ptr, std._Container_base_aux* _Pvector)
     {
-        InitStringIterator((std.ByteVectorConstIterator*)iterator, _Ptr, _Pvector);
+        InitByteVectorConstIterator((std.ByteVectorConstIterator*)iterator, _Ptr, _Pvector);
         return iterator;
     }
 
-    internal static unsafe uint GetBufferCapacity(std.NativeByteVector* vector)
+    internal static unsafe uint GetByteVectorMaxSize(std.NativeByteVector* vector)
     {
-        return GetCharAllocatorMaxSize((std.NativeHandle*)((byte*)vector + 8));
+        return GetCharAllocatorMaxSize((std.CharAllocator*)((byte*)vector + 8));
     }
 
-    internal static unsafe void FreeBufferRange(std.NativeByteVector* vector, sbyte* _First, sbyte* _Last)
+    internal static unsafe void DestroyByteVectorRange(std.NativeByteVector* vector, sbyte* _First, sbyte* _Last)
     {
-        FillCharRange(_First, _Last, (std.NativeHandle*)((byte*)vector + 8));
+        DestroyCharRange(_First, _Last, (std.CharAllocator*)((byte*)vector + 8));
     }
 
     /// <summary>
     /// The pointer must lie between first and last inclusive. The end position is allowed, but
     /// nothing past it.
     /// </summary>
-    internal static unsafe std.ByteVectorConstIterator* InitStringIterator(std.ByteVectorConstIterator* iterator, sbyte* _Ptr, std._Container_base_aux* _Pvector)
+    internal static unsafe std.ByteVectorConstIterator* InitByteVectorConstIterator(std.ByteVectorConstIterator* iterator, sbyte* _Ptr, std._Container_base_aux* _Pvector)
     {
         InitByteIteratorBase((std.ByteIteratorBase*)iterator);
         if (_Pvector == null || *(sbyte**)((byte*)_Pvector + 12) > _Ptr || _Ptr > *(sbyte**)((byte*)_Pvector + 16))
@@ -1661,11 +1661,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std.BackInserter* CreateBackInserter(std.BackInserter* inserter, std.NativeByteVector* _Cont)
     {
-        InitFacetHolder(inserter, _Cont);
+        InitBackInserter(inserter, _Cont);
         return inserter;
     }
 
-    internal static unsafe std.BackInserter* InitFacetHolder(std.BackInserter* inserter, std.NativeByteVector* _Cont)
+    internal static unsafe std.BackInserter* InitBackInserter(std.BackInserter* inserter, std.NativeByteVector* _Cont)
     {
         *(std.NativeByteVector**)inserter = _Cont;
         return inserter;
@@ -1689,12 +1689,12 @@ internal partial class Module1
 
     internal static unsafe sbyte* CopyToUninitialized(std.NativeByteVector* vector, std.ByteVectorConstIterator _First, std.ByteVectorConstIterator _Last, sbyte* _Ptr)
     {
-        return CopyByteRangeUninitialized(_First, _Last, _Ptr, (std.NativeHandle*)((byte*)vector + 8));
+        return CopyByteRangeUninitialized(_First, _Last, _Ptr, (std.CharAllocator*)((byte*)vector + 8));
     }
 
-    internal static unsafe sbyte* GetStringFromRange(std.ByteVectorIterator* iterator)
+    internal static unsafe sbyte* DereferenceByteIterator(std.ByteVectorIterator* iterator)
     {
-        return GetRangeStringPtr((std.ByteVectorConstIterator*)iterator);
+        return DereferenceByteConstIterator((std.ByteVectorConstIterator*)iterator);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1711,7 +1711,7 @@ internal partial class Module1
         return !RangeIteratorEquals(iterator, _Right);
     }
 
-    internal static unsafe std.ByteVectorIterator* PreIncrementStringRange(std.ByteVectorIterator* iterator)
+    internal static unsafe std.ByteVectorIterator* PreIncrementByteIterator(std.ByteVectorIterator* iterator)
     {
         PreIncrementRangeIterator((std.ByteVectorConstIterator*)iterator);
         return iterator;
@@ -1720,7 +1720,7 @@ internal partial class Module1
     /// <summary>
     /// Reading at last is refused, since that is the end position.
     /// </summary>
-    internal static unsafe sbyte* GetRangeStringPtr(std.ByteVectorConstIterator* iterator)
+    internal static unsafe sbyte* DereferenceByteConstIterator(std.ByteVectorConstIterator* iterator)
     {
         if (!IteratorBaseAuxIsValid((std._Iterator_base_aux*)iterator))
             _invalid_parameter_noinfo();
@@ -1731,7 +1731,7 @@ internal partial class Module1
         return current;
     }
 
-    internal static unsafe uint GetBufferSize(std.NativeByteVector* vector)
+    internal static unsafe uint GetByteVectorCapacity(std.NativeByteVector* vector)
     {
         sbyte* first = *(sbyte**)((byte*)vector + 12);
         if (first == null)
@@ -1741,7 +1741,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* FillCharRangeCount(std.NativeByteVector* vector, sbyte* _Ptr, uint _Count, sbyte* _Val)
     {
-        FillCharsUninitialized(_Ptr, _Count, _Val, (std.NativeHandle*)((byte*)vector + 8));
+        FillCharsUninitialized(_Ptr, _Count, _Val, (std.CharAllocator*)((byte*)vector + 8));
         return _Ptr + _Count;
     }
 
@@ -1771,7 +1771,7 @@ internal partial class Module1
         return (int)(*(sbyte**)((byte*)iterator + 4) - *(sbyte**)((byte*)_Right + 4));
     }
 
-    internal static unsafe std.ByteVectorIterator* AdvanceStringRange(std.ByteVectorIterator* iterator, int _Off)
+    internal static unsafe std.ByteVectorIterator* AdvanceByteIterator(std.ByteVectorIterator* iterator, int _Off)
     {
         AdvanceRangeIterator((std.ByteVectorConstIterator*)iterator, _Off);
         return iterator;
@@ -1794,19 +1794,19 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe sbyte* GetRangeStringValue(std.ByteVectorConstIterator* iterator)
+    internal static unsafe sbyte* GetByteIteratorPointer(std.ByteVectorConstIterator* iterator)
     {
         return *(sbyte**)((byte*)iterator + 4);
     }
 
     internal static unsafe sbyte* MoveCharsUninitialized(std.NativeByteVector* vector, sbyte* _First, sbyte* _Last, sbyte* _Ptr)
     {
-        return TransferChars(_First, _Last, _Ptr, (std.NativeHandle*)((byte*)vector + 8));
+        return TransferChars(_First, _Last, _Ptr, (std.CharAllocator*)((byte*)vector + 8));
     }
 
     internal static unsafe sbyte* CopyCharRange(std.NativeByteVector* vector, sbyte* _First, sbyte* _Last, sbyte* _Ptr)
     {
-        return CopyCharsToUninitialized(_First, _Last, _Ptr, (std.NativeHandle*)((byte*)vector + 8));
+        return CopyCharsToUninitialized(_First, _Last, _Ptr, (std.CharAllocator*)((byte*)vector + 8));
     }
 
     /// <summary>
@@ -1820,7 +1820,7 @@ internal partial class Module1
             _Last--;
             if (_First == _Last)
                 break;
-            SwapCharRange(_First, _Last);
+            IterSwapChars(_First, _Last);
             _First++;
         }
     }
@@ -1833,7 +1833,7 @@ internal partial class Module1
     /// Capacity in elements, (end - first) / 16, and 0 when there is no block. GetVectorCount gives
     /// the used count, (last - first) / 16, so 48 used bytes make 3.
     /// </summary>
-    internal static unsafe uint GetVectorSize(std.NativeValueVector* vector)
+    internal static unsafe uint GetVectorCapacity(std.NativeValueVector* vector)
     {
         byte* first = *(byte**)((byte*)vector + 12);
         if (first == null)
@@ -1841,7 +1841,7 @@ internal partial class Module1
         return (uint)((*(byte**)((byte*)vector + 20) - first) / ValueSize);
     }
 
-    internal static unsafe std.ValueVectorIterator* CreateVectorIterator(std.NativeValueVector* vector, std.ValueVectorIterator* result)
+    internal static unsafe std.ValueVectorIterator* CreateVectorEndIterator(std.NativeValueVector* vector, std.ValueVectorIterator* result)
     {
         InitVectorIterator(result, *(XmlRpcValue**)((byte*)vector + 16), (std._Container_base_aux*)vector);
         return result;
@@ -1881,7 +1881,7 @@ internal partial class Module1
         }
         else
         {
-            *first = AllocateVectorBlock((std.NativeBuffer*)((byte*)vector + 8), _Capacity);
+            *first = AllocateVectorBlock((std.ValueAllocator*)((byte*)vector + 8), _Capacity);
             *last = *first;
             *end = (XmlRpcValue*)((byte*)*first + (int)_Capacity * ValueSize);
         }
@@ -1900,7 +1900,7 @@ internal partial class Module1
         if (*first != null)
         {
             DestroyVectorRange(vector, *first, *last);
-            DeallocateVectorBlock((std.NativeBuffer*)((byte*)vector + 8), *first, (uint)(((byte*)*end - (byte*)*first) / ValueSize));
+            DeallocateVectorBlock((std.ValueAllocator*)((byte*)vector + 8), *first, (uint)(((byte*)*end - (byte*)*first) / ValueSize));
         }
         *first = null;
         *last = null;
@@ -1910,44 +1910,44 @@ internal partial class Module1
     /// <summary>
     /// Fills _Count copies of _Val and returns the slot just past them, _Count * 16 bytes on.
     /// </summary>
-    internal static unsafe XmlRpcValue* CopyVectorRange(std.NativeValueVector* vector, XmlRpcValue* _Ptr, uint _Count, XmlRpcValue* _Val)
+    internal static unsafe XmlRpcValue* FillValuesUninitialized(std.NativeValueVector* vector, XmlRpcValue* _Ptr, uint _Count, XmlRpcValue* _Val)
     {
-        FillXmlRpcValues(_Ptr, _Count, _Val, (std.NativeBuffer*)((byte*)vector + 8));
+        FillXmlRpcValues(_Ptr, _Count, _Val, (std.ValueAllocator*)((byte*)vector + 8));
         return (XmlRpcValue*)((byte*)_Ptr + (int)(_Count * ValueSize));
     }
 
-    internal static unsafe std.NativeBuffer* InitNativeBuffer(std.NativeBuffer* allocator)
+    internal static unsafe std.ValueAllocator* InitValueAllocator(std.ValueAllocator* allocator)
     {
         return allocator;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.NativeBuffer* CopyNativeBuffer(std.NativeBuffer* allocator, std.NativeBuffer* source)
+    internal static unsafe std.ValueAllocator* CopyValueAllocator(std.ValueAllocator* allocator, std.ValueAllocator* source)
     {
         return allocator;
     }
 
     internal static unsafe uint GetVectorMaxSize(std.NativeValueVector* vector)
     {
-        return GetValueAllocatorMaxSize((std.NativeBuffer*)((byte*)vector + 8));
+        return GetValueAllocatorMaxSize((std.ValueAllocator*)((byte*)vector + 8));
     }
 
     internal static unsafe void DestroyVectorRange(std.NativeValueVector* vector, XmlRpcValue* _First, XmlRpcValue* _Last)
     {
-        CopyXmlRpcRange(_First, _Last, (std.NativeBuffer*)((byte*)vector + 8));
+        DestroyXmlRpcRange(_First, _Last, (std.ValueAllocator*)((byte*)vector + 8));
     }
 
-    internal static unsafe void DeallocateVectorBlock(std.NativeBuffer* allocator, XmlRpcValue* _Ptr, uint count)
+    internal static unsafe void DeallocateVectorBlock(std.ValueAllocator* allocator, XmlRpcValue* _Ptr, uint count)
     {
         delete(_Ptr);
     }
 
-    internal static unsafe XmlRpcValue* AllocateVectorBlock(std.NativeBuffer* allocator, uint _Count)
+    internal static unsafe XmlRpcValue* AllocateVectorBlock(std.ValueAllocator* allocator, uint _Count)
     {
         return AllocateXmlRpcValues(_Count, null);
     }
 
-    internal static unsafe uint GetValueAllocatorMaxSize(std.NativeBuffer* allocator)
+    internal static unsafe uint GetValueAllocatorMaxSize(std.ValueAllocator* allocator)
     {
         uint count = 268435455u;
         return 0u < count ? count : 1u;
@@ -2014,15 +2014,15 @@ internal partial class Module1
 
     internal static unsafe XmlRpcValue* CopyValuesUninitialized(std.NativeValueVector* vector, XmlRpcValue* _First, XmlRpcValue* _Last, XmlRpcValue* _Ptr)
     {
-        return CopyXmlRpcValuesUninitialized(_First, _Last, _Ptr, (std.NativeBuffer*)((byte*)vector + 8));
+        return CopyXmlRpcValuesUninitialized(_First, _Last, _Ptr, (std.ValueAllocator*)((byte*)vector + 8));
     }
 
-    internal static unsafe void ConstructXmlRpcValueAt(std.NativeBuffer* allocator, XmlRpcValue* _Ptr, XmlRpcValue* _Val)
+    internal static unsafe void ConstructXmlRpcValueAt(std.ValueAllocator* allocator, XmlRpcValue* _Ptr, XmlRpcValue* _Val)
     {
         ConstructXmlRpcValueCopy(_Ptr, _Val);
     }
 
-    internal static unsafe void DestroyXmlRpcValueInPlace(std.NativeBuffer* allocator, XmlRpcValue* _Ptr)
+    internal static unsafe void DestroyXmlRpcValueInPlace(std.ValueAllocator* allocator, XmlRpcValue* _Ptr)
     {
         DestroyXmlRpcValuePointer(_Ptr);
     }
@@ -2048,7 +2048,7 @@ internal partial class Module1
     /// Destroys each 16-byte value from _First up to _Last in place; the storage itself stays
     /// allocated.
     /// </summary>
-    internal static unsafe void CopyXmlRpcRange(XmlRpcValue* _First, XmlRpcValue* _Last, std.NativeBuffer* _Al, std._Nonscalar_ptr_iterator_tag category)
+    internal static unsafe void DestroyXmlRpcRange(XmlRpcValue* _First, XmlRpcValue* _Last, std.ValueAllocator* _Al, std._Nonscalar_ptr_iterator_tag category)
     {
         for (; _First != _Last; _First = (XmlRpcValue*)((byte*)_First + ValueSize))
             DestroyXmlRpcValueInPlace(_Al, _First);
@@ -2060,7 +2060,7 @@ internal partial class Module1
             AssignXmlRpcValue(_First, _Val);
     }
 
-    internal static unsafe XmlRpcValue* MoveXmlRpcValues(XmlRpcValue* _First, XmlRpcValue* _Last, XmlRpcValue* _Dest, std.NativeBuffer* _Al, std._Undefined_move_tag moveCategory, std._Range_checked_iterator_tag checkedCategory)
+    internal static unsafe XmlRpcValue* MoveXmlRpcValues(XmlRpcValue* _First, XmlRpcValue* _Last, XmlRpcValue* _Dest, std.ValueAllocator* _Al, std._Undefined_move_tag moveCategory, std._Range_checked_iterator_tag checkedCategory)
     {
         return CopyXmlRpcValuesInto(_First, _Last, _Dest, _Al);
     }
@@ -2105,17 +2105,17 @@ internal partial class Module1
         return AllocateAuxStorage(_Count, null);
     }
 
-    internal static unsafe std.AuxAllocator* InitAuxAllocatorFromChars(std.AuxAllocator* allocator, std.NativeHandle* source)
+    internal static unsafe std.AuxAllocator* InitAuxAllocatorFromChars(std.AuxAllocator* allocator, std.CharAllocator* source)
     {
         return allocator;
     }
 
-    internal static unsafe std.AuxAllocator* InitAuxAllocatorFromValues(std.AuxAllocator* allocator, std.NativeBuffer* source)
+    internal static unsafe std.AuxAllocator* InitAuxAllocatorFromValues(std.AuxAllocator* allocator, std.ValueAllocator* source)
     {
         return allocator;
     }
 
-    internal static unsafe std.AuxAllocator* InitAuxAllocatorFromRecord(std.AuxAllocator* allocator, std.NativeRecord* source)
+    internal static unsafe std.AuxAllocator* InitAuxAllocatorFromPairs(std.AuxAllocator* allocator, std.PairAllocator* source)
     {
         return allocator;
     }
@@ -2146,12 +2146,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void SwapCharRange(sbyte* _Left, sbyte* _Right)
+    internal static unsafe void IterSwapChars(sbyte* _Left, sbyte* _Right)
     {
         SwapChars(_Left, _Right);
     }
 
-    internal static unsafe void FillCharRange(sbyte* _First, sbyte* _Last, std.NativeHandle* _Al, std._Scalar_ptr_iterator_tag category)
+    internal static unsafe void DestroyCharRange(sbyte* _First, sbyte* _Last, std.CharAllocator* _Al, std._Scalar_ptr_iterator_tag category)
     {
     }
 
@@ -2167,7 +2167,7 @@ internal partial class Module1
             *_First = *_Val;
     }
 
-    internal static unsafe void FillCharsScalar(sbyte* _First, uint _Count, sbyte* _Val, std.NativeHandle* allocator, std._Scalar_ptr_iterator_tag pointerCategory, std._Range_checked_iterator_tag checkedCategory)
+    internal static unsafe void FillCharsScalar(sbyte* _First, uint _Count, sbyte* _Val, std.CharAllocator* allocator, std._Scalar_ptr_iterator_tag pointerCategory, std._Range_checked_iterator_tag checkedCategory)
     {
         FillCharCount(_First, _Count, _Val);
     }
@@ -2177,7 +2177,7 @@ internal partial class Module1
     /// count. The return points just past the copied bytes, which is _Dest itself for an empty
     /// range.
     /// </summary>
-    internal static unsafe sbyte* CopyCharsToDestination(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.NativeHandle* allocator, std._Scalar_ptr_iterator_tag pointerCategory, std._Range_checked_iterator_tag checkedCategory)
+    internal static unsafe sbyte* CopyCharsToDestination(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.CharAllocator* allocator, std._Scalar_ptr_iterator_tag pointerCategory, std._Range_checked_iterator_tag checkedCategory)
     {
         uint count = (uint)(_Last - _First);
         sbyte* end = _Dest + count;
@@ -2186,7 +2186,7 @@ internal partial class Module1
         return end;
     }
 
-    internal static unsafe sbyte* CopyCharRangeChecked(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.NativeHandle* allocator, std._Scalar_ptr_iterator_tag pointerCategory, std._Range_checked_iterator_tag checkedCategory)
+    internal static unsafe sbyte* CopyCharRangeChecked(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.CharAllocator* allocator, std._Scalar_ptr_iterator_tag pointerCategory, std._Range_checked_iterator_tag checkedCategory)
     {
         uint count = (uint)(_Last - _First);
         sbyte* end = _Dest + count;
@@ -2208,7 +2208,7 @@ internal partial class Module1
         return start;
     }
 
-    internal static unsafe sbyte* MoveCharRange(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.NativeHandle* _Al, std._Undefined_move_tag moveCategory, std._Range_checked_iterator_tag checkedCategory)
+    internal static unsafe sbyte* MoveCharRange(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.CharAllocator* _Al, std._Undefined_move_tag moveCategory, std._Range_checked_iterator_tag checkedCategory)
     {
         return CopyCharsToUninitialized(_First, _Last, _Dest, _Al);
     }
@@ -2240,7 +2240,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetCheckedByteBase(std.ByteVectorConstIterator* _It, std._Different_checked_iterator_base_type_tag category)
     {
-        return GetRangeStringValue(_It);
+        return GetByteIteratorPointer(_It);
     }
 
     internal static unsafe sbyte* GetCheckedCharBase(sbyte** _It)
