@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using TreeNode = std.TreeBase._Node;
 
-internal partial class Module1
+internal partial class XmlRpcNative
 {
     #region Native imports
 

@@ -1,6 +1,6 @@
-// Stands for the native C++ types that ObreLio.Misc.cs (Module1) reaches through pointers: the
+// Stands for the native C++ types that XmlRpcNative reaches through pointers: the
 // Visual C++ 2008 standard library pieces (namespace std) and the XML-RPC client's own types.
-// Layouts only, 32-bit: each is sized by the offsets Module1 uses, and types it only passes on
+// Layouts only, 32-bit: each is sized by the offsets XmlRpcNative uses, and types it only passes on
 // or casts to are empty.
 using System.Runtime.InteropServices;
 
