@@ -87,7 +87,7 @@ namespace ElvaTra
         Element filesink;
         Element imgEncoder;
         Element imgPipeline;
-        Element colorSpace;
+        Element imgColorspace;
         VideoOverlayAdapter overlayAdapter;
         Element bufferSrc;
         Bin imgbin;
@@ -543,7 +543,7 @@ namespace ElvaTra
                 imgPipeline = new Pipeline();
 
                 bufferSrc = ElementFactory.Make("appsrc", "readfrombuffer");
-                colorSpace = ElementFactory.Make("videoconvert", "colorspace");
+                imgColorspace = ElementFactory.Make("videoconvert", "colorspace");
                 imgEncoder = ElementFactory.Make("jpegenc", "image-encoder");
 
                 filesink = ElementFactory.Make("filesink", "output-file");
@@ -552,9 +552,9 @@ namespace ElvaTra
 
                 imgbin = (Gst.Bin)imgPipeline;
 
-                imgbin.Add(bufferSrc, colorSpace, imgEncoder, filesink);
-                bufferSrc.Link(colorSpace);
-                colorSpace.Link(imgEncoder);
+                imgbin.Add(bufferSrc, imgColorspace, imgEncoder, filesink);
+                bufferSrc.Link(imgColorspace);
+                imgColorspace.Link(imgEncoder);
                 imgEncoder.Link(filesink);
 
                 bufferSrc["caps"] = ((Pad)videoSink.Pads[0]).Caps;
