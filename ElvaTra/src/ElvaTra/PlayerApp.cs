@@ -509,9 +509,9 @@ namespace ElvaTra
 
         private void PlayerAppResizeEnd(object sender, EventArgs e)
         {
-            // Only normal-state bounds are saved, so a maximized window never overwrites the size
-            // restored after fullscreen.
-            if (WindowState == FormWindowState.Normal)
+            // Only normal-state bounds outside fullscreen are saved, so neither a maximized nor a
+            // fullscreen window overwrites the size restored after fullscreen.
+            if (WindowState == FormWindowState.Normal && !isFullscreenMode)
             {
                 lastScreenSize = Size;
                 lastLocation = Location;
